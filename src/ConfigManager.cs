@@ -1,0 +1,553 @@
+using System.Collections.Generic;
+using UnityEngine;
+using System;
+using MyJson;
+
+public class ConfigManager
+{
+    /// <summary>
+    /// The mapres file number last loaded into ClientMainMapConfig, or -1 before any load.
+    /// </summary>
+    public static int ResConfigIndex = -1;
+
+
+    public static Dictionary<int, MapItemConfig> ClientMainMapConfig;
+    public static Dictionary<int, CarItemConfig> ClientCarConfig;
+    public static MapPropertyConfig ClientCorresResList;
+    public static UsePlayConfig CurPlayerConfig;
+    public static Dictionary<int, CarQuantitativeItem> CurCarQuantitativeConfig;
+    public static Dictionary<int, ramcaritem> RamcarConfig;
+    public static Dictionary<int, SuffixItem> SuffixTextConfig;
+    public static AiConfig CurAiConfig;
+    public static Dictionary<int, LanguageItem> ClinetLanguageConfig;
+    public static Dictionary<string, MinganItem> ClinetMinganConfig;
+    public static Dictionary<int, SponsorItem> ClientSponsorConfig;
+    // Use this for initialization
+
+    public static void Init()
+    {
+
+        InitLanguageConfig();
+
+        Initsuffconfig();
+
+        InitCarConfig();
+
+        InitCurCarQuantitativeConfig();
+
+        InitSponsorConfig();
+        InitCurAiConfig();
+
+        InitRamCarConfig();
+    }
+
+    public static void Initsuffconfig()
+    {
+        SuffixConfig aa = new SuffixConfig();
+        aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/unit"));
+        SuffixTextConfig = new Dictionary<int, SuffixItem>();
+        for (int i = 0; i < aa.list.Length; ++i)
+        {
+            // Keys are 1-based positions in the file, not ids, so the first row is key 1.
+            SuffixTextConfig.Add(i + 1, aa.list[i]);
+        }
+    }
+
+    public static void InitSponsorConfig()
+    {
+        SponsorConfig aa = new SponsorConfig();
+        aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/sponsor"));
+        ClientSponsorConfig = new Dictionary<int, SponsorItem>();
+        for (int i = 0; i < aa.list.Count; ++i)
+        {
+
+            // Dictionary.Add throws on a repeated id, so ids in the data must be unique. The other
+            // id-keyed loaders follow the same rule.
+            ClientSponsorConfig.Add(aa.list[i].id, aa.list[i]);
+
+        }
+
+    }
+
+    public static void InitLanguageConfig()
+    {
+        ClinetLanguageConfig = new Dictionary<int, LanguageItem>();
+        LanguageConfig aa = new LanguageConfig();
+        aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/languageconfig"));
+        for (int i = 0; i < aa.list.Count; ++i)
+        {
+
+            ClinetLanguageConfig.Add(aa.list[i].id, aa.list[i]);
+
+        }
+
+    }
+
+    /// <summary>
+    /// Init does not call this, so ClinetMinganConfig stays null until this runs.
+    /// </summary>
+    public static void InitMinganConfig()
+    {
+        ClinetMinganConfig = new Dictionary<string, MinganItem>();
+        MinganConfig aa = new MinganConfig();
+
+        aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/configmingan"));
+        for (int i = 0; i < aa.list.Count; ++i)
+        {
+            // A repeated str keeps the first item and drops later ones, so a duplicate word in the
+            // data does not throw.
+            if (!ClinetMinganConfig.ContainsKey(aa.list[i].str))
+            {
+                ClinetMinganConfig.Add(aa.list[i].str, aa.list[i]);
+            }
+
+        }
+
+    }
+
+    public static void InitRamCarConfig() {
+        RamcarConfig = new Dictionary<int, ramcaritem>();
+
+        ramcarconfig ramConfig = new ramcarconfig();
+        ramConfig.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/rancar"));
+        for (int i = 0; i < ramConfig.list.Count; ++i)
+        {
+
+            RamcarConfig.Add(ramConfig.list[i].id, ramConfig.list[i]);
+
+        }
+
+    }
+
+
+
+    public static void InitCurCarQuantitativeConfig()
+    {
+        CarQuantitativeConfig aa = new CarQuantitativeConfig();
+        aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/carmodel"));
+
+        CurCarQuantitativeConfig = new Dictionary<int, CarQuantitativeItem>();
+        for (int i = 0; i < aa.list.Count; ++i)
+        {
+
+            CurCarQuantitativeConfig.Add(aa.list[i].id, aa.list[i]);
+
+        }
+
+    }
+
+    public static Dictionary<int, MapItemConfig> InitMainMapConfig(int curcase)
+    {
+        // Returns the cached table when this level's file number matches the last one loaded.
+        // Because integer division truncates toward zero, curcase 0 also gives file 1.
+        if (ResConfigIndex == (curcase - 1) / 10 + 1)
+        {
+
+
+            return ClientMainMapConfig;
+        }
+
+        // Ten levels share one map file: curcase 1 to 10 gives 1, 11 to 20 gives 2, and 45 gives
+        // 5.
+        ResConfigIndex = (curcase - 1) / 10 + 1;
+
+        // Every level above 50 uses the same last file, so curcase 73 gives 8, which is clamped to
+        // 5.
+        if (ResConfigIndex >5) {
+            ResConfigIndex = 5;
+        }
+
+        MainExcTextList aa = new MainExcTextList();
+        aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/mapres" + ResConfigIndex));
+
+        ClientMainMapConfig = new Dictionary<int, MapItemConfig>();
+        for (int i = 0; i < aa.list.Count; ++i)
+        {
+            // Each row holds its map as a nested string that MapItemConfig parses. The row's id
+            // and bgtype are then copied onto it.
+            MapItemConfig temp = new MapItemConfig();
+            temp.Unserialized(aa.list[i].mapstr);
+            temp.index = aa.list[i].id;
+            temp.bgtype = aa.list[i].bgtype;
+            ClientMainMapConfig.Add(temp.index, temp);
+        }
+
+
+
+        return ClientMainMapConfig;
+    }
+
+    public static void InitCorResConfig()
+    {
+
+        ClientCorresResList = new MapPropertyConfig();
+        ClientCorresResList.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/mapconfig"));
+    }
+
+
+    public static void InitCurAiConfig()
+    {
+
+        CurAiConfig = new AiConfig();
+        CurAiConfig.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/mzb"));
+    }
+
+    public static BigInt GetOfflineReward(int time)
+    {
+        BigInt dd = new BigInt();
+
+        foreach (var temp in ConfigManager.CurPlayerConfig.buildConfig)
+        {
+            int sonlevel = 1;
+            // The level defaults to 1 when no Sponsor_<id>_1 key has been saved.
+            if (PlayerPrefs.HasKey("Sponsor_" + temp.Value.id.ToString() + "_" + 1))
+            {
+                sonlevel = PlayerPrefs.GetInt("Sponsor_" + temp.Value.id.ToString() + "_" + 1);
+            }
+            // If bufConfig has key 555, the level is doubled.
+            if (ConfigManager.CurPlayerConfig.bufConfig.ContainsKey(555))
+            {
+                sonlevel = sonlevel * 2;
+            }
+
+
+
+            // Per-entry rate is earn / cd * sonlevel, divided before multiplying. For example,
+            // earn 100, cd 4, stored level 3 and buff 555 give 100 / 4 * 6 = 150.
+            dd = new BigInt(temp.Value.earn) / temp.Value.cd * sonlevel;
+        }
+        // Scaled by the offline time passed in, so a rate of 150 over 60 gives 9000.
+        dd = dd * time;
+
+        return dd;
+
+
+
+    }
+
+
+    public static BigInt GetCurCarOfflineReward(int carid, int time)
+    {
+        BigInt dd = new BigInt();
+
+        foreach (var temp in ConfigManager.CurPlayerConfig.buildConfig)
+        {
+            int sonlevel = 1;
+            // Only the entry whose id equals carid gets the saved level and the doubling. Every
+            // other entry keeps a level of 1.
+            if (carid == temp.Value.id)
+            {
+                if (PlayerPrefs.HasKey("Sponsor_" + temp.Value.id.ToString() + "_" + 1))
+                {
+                    sonlevel = PlayerPrefs.GetInt("Sponsor_" + temp.Value.id.ToString() + "_" + 1);
+                }
+                if (ConfigManager.CurPlayerConfig.bufConfig.ContainsKey(555))
+                {
+                    sonlevel = sonlevel * 2;
+                }
+            }
+
+
+
+            dd = new BigInt(temp.Value.earn) / temp.Value.cd * sonlevel;
+        }
+        dd = dd * time;
+
+        return dd;
+
+
+
+    }
+
+    public static void InitCarConfig()
+    {
+        CarConfig aa = new CarConfig();
+        aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/cars"));
+
+        ClientCarConfig = new Dictionary<int, CarItemConfig>();
+        for (int i = 0; i < aa.list.Length; ++i)
+        {
+
+            ClientCarConfig.Add(aa.list[i].id, aa.list[i]);
+
+        }
+
+    }
+    public static long GetTimeStamp(bool bflag = true)
+
+    {
+
+        // Time since the Unix epoch, taken from UTC so the device time zone does not change it.
+        TimeSpan ts = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
+
+        long time;
+
+        if (bflag)
+
+        {
+
+            // Convert.ToInt64 rounds to the nearest whole number instead of truncating, so the
+            // value can be up to half a unit ahead.
+            time = Convert.ToInt64(ts.TotalSeconds);
+
+        }
+
+        else
+
+        {
+
+            // Milliseconds when bflag is false, seconds otherwise.
+            time = Convert.ToInt64(ts.TotalMilliseconds);
+
+        }
+
+        return time;
+
+    }
+
+    /// <summary>
+    /// add true adds CurAddNub to CurPlayerConfig.Coin, and false subtracts it. CurPlayerConfig
+    /// must already be set.
+    /// </summary>
+    public static void UpdateCoin(BigInt CurAddNub,bool add) {
+
+        BigInt cc = CurPlayerConfig.Coin;
+
+        if (add)
+        {
+            cc = cc + CurAddNub;
+        }
+        else {
+            cc = cc - CurAddNub;
+        }
+        CurPlayerConfig.Coin = cc;
+
+        // Runs after the new balance is stored, so the display reads the updated coin value.
+        GameManager.Self.UpdateGlod();
+    }
+
+}
+
+
+
+    public class LanguageItem : VoBase
+    {
+        public int id;
+        public string key;
+        public string str;
+
+            public LanguageItem()
+            {
+               
+            }
+
+            public override IJsonNode Serialized()
+            {
+            JsonNode_Object obj = new JsonNode_Object();
+            obj["id"] = new JsonNode_ValueNumber(id);
+            obj["key"] = new JsonNode_ValueString(key);
+            obj["str"] = new JsonNode_ValueString(str);
+            return obj;
+           
+            }
+
+            public override void Unserialized(IJsonNode json)
+            {
+
+            // A node that is not a JSON object gives null here, and the ContainsKey call below
+            // then throws.
+            JsonNode_Object node = json as JsonNode_Object;
+
+            // Fields that are absent or null in the JSON keep their current values, which are the
+            // defaults on a new item.
+            if (node.ContainsKey("id") && !node["id"].IsNull())
+            {
+                id = (int)(node["id"] as JsonNode_ValueNumber);
+            }
+
+            if (node.ContainsKey("key") && !node["key"].IsNull())
+            {
+                key = (string)(node["key"] as JsonNode_ValueString);
+            }
+
+            if (node.ContainsKey("str") && !node["str"].IsNull())
+            {
+                str = (string)(node["str"] as JsonNode_ValueString);
+            }
+
+            }
+
+    }
+
+    public class MinganConfig : VoBase
+    {
+        public List<MinganItem> list;
+
+        public MinganConfig()
+        {
+            
+        }
+
+        public override IJsonNode Serialized()
+        {
+            JsonNode_Object obj = new JsonNode_Object();
+            if (list != null)
+            {
+                var arr = new JsonNode_Array();
+                foreach (var config in list)
+                {
+                    // Null items are written as JSON null so the array keeps its length.
+                    arr.Add(config != null ? config.Serialized() : jsonNull());
+                }
+                obj["list"] = arr;
+            }
+            else
+            {
+                obj["list"] = jsonNull();
+            }
+            return obj;
+        }
+
+        public override void Unserialized(IJsonNode json)
+        {
+            JsonNode_Object node = json as JsonNode_Object;
+
+            // If list is absent or null, list is left as it was, which is null on a new instance.
+            if (node.ContainsKey("list") && !node["list"].IsNull())
+            {
+                var listArr = node["list"] as JsonNode_Array;
+                list = new List<MinganItem>();
+                foreach (var tempNode in listArr)
+                {
+                    // Null entries are skipped, so the list can be shorter than the JSON array.
+                    if (!tempNode.IsNull())
+                    {
+                        MinganItem tempconfig = new MinganItem();
+                        tempconfig.Unserialized(tempNode as JsonNode_Object);
+                        list.Add(tempconfig);
+                    }
+                }
+            }
+
+        }
+
+    }
+
+    public class MinganItem : VoBase
+    {
+        public int id;
+        public string str;
+
+        public MinganItem()
+        {
+            
+        }
+
+        public override IJsonNode Serialized()
+        {
+            JsonNode_Object obj = new JsonNode_Object();
+            obj["id"] = new JsonNode_ValueNumber(id);
+            obj["str"] = new JsonNode_ValueString(str);
+            return obj;
+
+        }
+
+        public override void Unserialized(IJsonNode json)
+        {
+
+            JsonNode_Object node = json as JsonNode_Object;
+
+            if (node.ContainsKey("id") && !node["id"].IsNull())
+            {
+                id = (int)(node["id"] as JsonNode_ValueNumber);
+            }
+
+            if (node.ContainsKey("str") && !node["str"].IsNull())
+            {
+                str = (string)(node["str"] as JsonNode_ValueString);
+            }
+        }
+
+    }
+
+
+    public class SuffixItem : VoBase
+    {
+        public string index;
+
+        public SuffixItem()
+        {
+            
+        }
+
+        public override IJsonNode Serialized()
+        {
+            JsonNode_Object obj = new JsonNode_Object();
+            obj["index"] = new JsonNode_ValueString(index);
+            return obj;
+           
+        }
+
+        public override void Unserialized(IJsonNode json)
+        {
+            JsonNode_Object obj = json as JsonNode_Object;
+            if (obj.ContainsKey("index") && !obj["index"].IsNull())
+            {
+                index = (string)(obj["index"] as JsonNode_ValueString);
+            }
+
+            
+        }
+
+    }
+
+    public class MainMapConfig : VoBase
+    {
+        public List<MapItemConfig> list;
+
+        public MainMapConfig()
+        {
+			
+        }
+
+        public override IJsonNode Serialized()
+        {
+            JsonNode_Object obj = new JsonNode_Object();
+            if (list != null)
+            {
+                var arr = new JsonNode_Array();
+                foreach (var config in list)
+                {
+                    arr.Add(config != null ? config.Serialized() : jsonNull());
+                }
+                obj["list"] = arr;
+            }
+            else
+            {
+                obj["list"] = jsonNull();
+            }
+            return obj;
+        }
+
+        public override void Unserialized(IJsonNode json)
+        {
+            JsonNode_Object node = json as JsonNode_Object;
+
+            if (node.ContainsKey("list") && !node["list"].IsNull())
+            {
+                var listArr = node["list"] as JsonNode_Array;
+                list = new List<MapItemConfig>();
+                foreach (var tempNode in listArr)
+                {
+                    if (!tempNode.IsNull())
+                    {
+                        MapItemConfig tempconfig = new MapItemConfig();
+                        tempconfig.Unserialized(tempNode as JsonNode_Object);
+                        list.Add(tempconfig);
+                    }
+                }
+            }
+
+        }
+
+    }
