@@ -212,11 +212,12 @@ public class ConfigManager
 
 
 
-            // Per-entry rate is earn / cd * sonlevel, divided before multiplying. For example,
-            // earn 100, cd 4, stored level 3 and buff 555 give 100 / 4 * 6 = 150.
-            dd = new BigInt(temp.Value.earn) / temp.Value.cd * sonlevel;
+            // Each unlocked line adds its rate, earn / cd * sonlevel, divided before multiplying.
+            // For example, earn 100, cd 4, stored level 3 and buff 555 add 100 / 4 * 6 = 150.
+            dd = dd + new BigInt(temp.Value.earn) / temp.Value.cd * sonlevel;
         }
-        // Scaled by the offline time passed in, so a rate of 150 over 60 gives 9000.
+        // The summed rate is scaled by the offline time passed in, so a rate of 150 over 60
+        // gives 9000.
         dd = dd * time;
 
         return dd;
@@ -249,7 +250,7 @@ public class ConfigManager
 
 
 
-            dd = new BigInt(temp.Value.earn) / temp.Value.cd * sonlevel;
+            dd = dd + new BigInt(temp.Value.earn) / temp.Value.cd * sonlevel;
         }
         dd = dd * time;
 
@@ -309,7 +310,7 @@ public class ConfigManager
     /// add true adds CurAddNub to CurPlayerConfig.Coin, and false subtracts it. CurPlayerConfig
     /// must already be set.
     /// </summary>
-    public static void UpdateCoin(BigInt CurAddNub,bool add) {
+    public static void UpdateCoin(BigInt CurAddNub,bool add = true) {
 
         BigInt cc = CurPlayerConfig.Coin;
 

@@ -1,6 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+
+public delegate void InterUpdateCoin();
+public delegate void UpdateBuild(int BuildIndex);
+public delegate void UpdateBufferSlider(int BuildIndex, float UseTime, float NeedTime);
+
 public class GameManager : MonoBehaviour
 {
 	public static GameManager Self;

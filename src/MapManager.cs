@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
@@ -486,5 +487,43 @@ public class MapManager : MonoBehaviour
         Debug.LogError(MainMapNub);
         // Subtracts 2 even when no map config was found, so the score can end at -2.
         MainMapNub = MainMapNub - 2;
+    }
+
+    /// <summary>
+    /// The placed track pieces in order, from the start to the finish.
+    /// </summary>
+    public List<Transform> GetBuildList()
+    {
+        List<Transform> list = new List<Transform>();
+        for (int i = 0; i < CurBuildList.Count; i++)
+        {
+            list.Add(CurBuildList[i].CurTs);
+        }
+        return list;
+    }
+
+    /// <summary>
+    /// After a frame, builds the level and puts the player's car and the AI cars at the start,
+    /// then calls back with the level's name and the seconds it took. While the tutorial's race is
+    /// pending ("Guide" 1) its step 5 button starts the race; otherwise the race starts here.
+    /// </summary>
+    public IEnumerator AsyncLoadCase(int CaseIndex, System.Action<string, float> callback)
+    {
+        float begintime = Time.time;
+        yield return null;
+        Load(CaseIndex);
+        PeopleController.Self.InitProperty();
+        AiManager.Self.LoadAiCase();
+        callback("Case" + CaseIndex, Time.time - begintime);
+        if (PlayerPrefs.GetInt("Guide") == 1)
+        {
+            UiGuide.Self.SetShow(5);
+        }
+        else
+        {
+            UiGame.Self.SetShow();
+            GameManager.Self.RestCamPos();
+            UiLoading.Self.Hide();
+        }
     }
 }

@@ -95,7 +95,6 @@ public class PeopleController : MonoBehaviour
     public void InitProperty()
     {
         gameObject.SetActive(false);
-        ConfigManager.CurPlayerConfig.Name = "God";
         Name = ConfigManager.CurPlayerConfig.Name;
         CumulativeSpeed = 0;
         CumulativeOffsetAngle = 0;
@@ -103,7 +102,6 @@ public class PeopleController : MonoBehaviour
         transform.localPosition = new Vector3(0, 0, 0.86f);
         GameManager.Self.PeoPleCamTrans.position = new Vector3(0, 3f, -0.21f);
         LastPeoVct = transform.position;
-        ConfigManager.CurPlayerConfig.CarIndex = 1;
         SetCasePropertyInit(ConfigManager.CurPlayerConfig.CaseIndex, ConfigManager.CurPlayerConfig.CarIndex);
     }
     public void SetModelCar(int carindex)

@@ -795,9 +795,9 @@ public class UiGameBegin : ItemBase
             ConfigManager.CurPlayerConfig.buildConfig.Add(CurCarQuantitativeItem.id, CurCarQuantitativeItem);
 
             BufItem tsy = new BufItem();
-            // New timer ids are taken from the current buff count plus one, so they depend on how
-            // many buffs exist at unlock time.
-            tsy.BufId = ConfigManager.CurPlayerConfig.bufConfig.Count + 1;
+            // A line's timer id is the line's id, as UiGuide.LockClick gives line 1 timer 1, so it
+            // never meets the id of another line or of a boost.
+            tsy.BufId = CurCarQuantitativeItem.id;
             tsy.BuildId = CurCarQuantitativeItem.id;
             tsy.NeedTime = CurCarQuantitativeItem.cd;
             tsy.UseTime = 0;

@@ -38,7 +38,7 @@ public class UiLoading : ItemBase
         }
     }
 
-    public void SetShow(System.Action action)
+    public void SetShow(System.Action action = null)
     {
         Show();
         // Each call replaces any pending callback, so only the latest action runs on Hide.

@@ -1,0 +1,132 @@
+// Stand-in for Unity's Vector3, written for this project so the game's scripts run without the
+// engine. It is not Unity's code.
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public struct Vector3
+    {
+        public float x;
+        public float y;
+        public float z;
+
+        public Vector3(float x, float y, float z)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+        }
+
+        public static Vector3 zero
+        {
+            get { return new Vector3(0, 0, 0); }
+        }
+
+        public static Vector3 one
+        {
+            get { return new Vector3(1, 1, 1); }
+        }
+
+        public static Vector3 up
+        {
+            get { return new Vector3(0, 1, 0); }
+        }
+
+        public static Vector3 forward
+        {
+            get { return new Vector3(0, 0, 1); }
+        }
+
+        public float magnitude
+        {
+            get { return (float)System.Math.Sqrt((double)x * x + (double)y * y + (double)z * z); }
+        }
+
+        internal float sqrMagnitude
+        {
+            get { return x * x + y * y + z * z; }
+        }
+
+        public Vector3 normalized
+        {
+            get { return Normalize(this); }
+        }
+
+        public static Vector3 Normalize(Vector3 v)
+        {
+            float m = v.magnitude;
+            return m > 1e-5f ? v / m : zero;
+        }
+
+        public static float Distance(Vector3 a, Vector3 b)
+        {
+            return (a - b).magnitude;
+        }
+
+        public static float Dot(Vector3 a, Vector3 b)
+        {
+            return a.x * b.x + a.y * b.y + a.z * b.z;
+        }
+
+        public static Vector3 Cross(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+        }
+
+        public static Vector3 operator +(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+        }
+
+        public static Vector3 operator -(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+        }
+
+        public static Vector3 operator -(Vector3 a)
+        {
+            return new Vector3(-a.x, -a.y, -a.z);
+        }
+
+        public static Vector3 operator *(Vector3 a, float d)
+        {
+            return new Vector3(a.x * d, a.y * d, a.z * d);
+        }
+
+        public static Vector3 operator *(float d, Vector3 a)
+        {
+            return new Vector3(a.x * d, a.y * d, a.z * d);
+        }
+
+        public static Vector3 operator /(Vector3 a, float d)
+        {
+            return new Vector3(a.x / d, a.y / d, a.z / d);
+        }
+
+        // Approximate, as in the engine: vectors closer than 1e-5 compare equal.
+        public static bool operator ==(Vector3 a, Vector3 b)
+        {
+            return (a - b).sqrMagnitude < 1e-10f;
+        }
+
+        public static bool operator !=(Vector3 a, Vector3 b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
+        }
+
+        public override int GetHashCode()
+        {
+            return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
+        }
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
+        }
+    }
+}
