@@ -146,6 +146,7 @@ public class AiCar : MonoBehaviour
         }
         transform.position = target;
         CurNub = MapManager.Self.MainMapNub * TargetIndex / (Track.Count - 1);
+        UiGame.Self.SetScheduleRanking();
         TargetIndex++;
         if (TargetIndex >= Track.Count)
         {

@@ -45,14 +45,24 @@ public class UiEndLose : ItemBase
 
     private void ClickDouble()
     {
-        // Pays double straight away with no video ad, yet the flying coin animation shows the
-        // single amount.
-        ConfigManager.UpdateCoin(GetBigInt*2, true);
-        UiGameBegin.Self.SetShow();
-        UiGame.Self.Hide();
-        GameManager.Self.SetNext(false);
-        UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, GetBigInt.GetUnitText());
-        Hide();
+        // Pays double after a watched video ad, as the win screen does, and the flying coins show
+        // the doubled amount.
+        SdkManager.Self.PlayVideoAd((bool state) =>
+        {
+            if (state)
+            {
+                ConfigManager.UpdateCoin(GetBigInt*2, true);
+                UiGameBegin.Self.SetShow();
+                UiGame.Self.Hide();
+                GameManager.Self.SetNext(false);
+                UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, (GetBigInt*2).GetUnitText());
+                Hide();
+            }
+            else
+            {
+                UiTip.Self.SetShow("广告播放失败");
+            }
+        });
     }
 
     private void ClickGet()

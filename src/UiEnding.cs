@@ -73,9 +73,9 @@ public class UiEnding : ItemBase
                     ConfigManager.UpdateCoin(GetBigInt * 2, true);
                     // Unlike the loss screen, the animation here shows the doubled amount.
                     UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, (GetBigInt * 2).GetUnitText());
+                    GameManager.Self.SetNext(true);
                     UiGameBegin.Self.SetShow();
                     UiGame.Self.Hide();
-                    GameManager.Self.SetNext(true);
                     int nub = 0;
                     Dictionary<int, UseCar> at = new Dictionary<int, UseCar>();
                     foreach (var item in ConfigManager.CurPlayerConfig.CarList)
@@ -143,11 +143,11 @@ public class UiEnding : ItemBase
         Show();
         List<PeoItem> pt = new List<PeoItem>();
         pt.Add(new PeoItem(PeopleController.Self.Name, PeopleController.Self.CurNub));
+        // The player's row pays for the coins picked up, as each AI car's row does.
+        pt[0].coinnub = PeopleController.Self.CoinNub;
         for (int i = 0; i < AiManager.Self.AiCarList.Count; i++)
         {
             pt.Add(new PeoItem(AiManager.Self.AiCarList[i].AiName, AiManager.Self.AiCarList[i].CurNub));
-            // The player's entry gets no coinnub here, so its payout rests on PeoItem's default
-            // for that field.
             pt[pt.Count - 1].coinnub = AiManager.Self.AiCarList[i].CoinNub;
         }
         // Sorted by nub, highest first, so index 0 takes rank 1. The sort is unstable, so ties can
@@ -213,9 +213,10 @@ public class UiEnding : ItemBase
             SdkManager.Self.PlayInteractionAd();
         }
         ConfigManager.UpdateCoin(GetBigInt, true);
+        // The level moves on before the menu is shown, so the menu names the next level.
+        GameManager.Self.SetNext(true);
         UiGameBegin.Self.SetShow();
         UiGame.Self.Hide();
-        GameManager.Self.SetNext(true);
         UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, GetBigInt.GetUnitText());
         int nub1 = 0;
         Dictionary<int, UseCar> at = new Dictionary<int, UseCar>();

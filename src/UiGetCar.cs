@@ -55,6 +55,8 @@ public class UiGetCar : ItemBase
         // constructor body.
         FireImg[0] = AniRoot.Find("Fire0").GetComponent<Image>();
         FireImg[1] = AniRoot.Find("Fire1").GetComponent<Image>();
+        // Starts hidden, as a car won during a race is only shown once the menu is back.
+        base.Hide();
     }
 
     private void ClickOk()
