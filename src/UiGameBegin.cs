@@ -754,9 +754,14 @@ public class UiGameBegin : ItemBase
             SoundHelper.Self.PlaySound("levelup", 2, 1f);
             BigInt price=null;
             price = new BigInt(CurCarQuantitativeItem.price);
-            // Charges the base price read from config, not the sponsor-discounted price that
-            // SetUpGrade displays.
-            ConfigManager.UpdateCoin(price, false);
+            // Charges the sponsor-discounted price that SetUpGrade displays; the next price grows
+            // from the base price.
+            int cutprice = 100;
+            if (PlayerPrefs.HasKey("Sponsor_" + CurCarQuantitativeItem.id + "_" + 2))
+            {
+                cutprice = PlayerPrefs.GetInt("Sponsor_" + CurCarQuantitativeItem.id + "_" + 2);
+            }
+            ConfigManager.UpdateCoin(price * cutprice / 100, false);
             ConfigManager.CurPlayerConfig.buildConfig[CurCarQuantitativeItem.id].lv++;
             // The next price is the old price times price_up percent. Example: 1000 with price_up
             // 115 becomes 1150.
@@ -959,6 +964,9 @@ public class UiGameBegin : ItemBase
 
         public void SetCarUpIcon()
         {
+            // Both icons go first, so an event that has ended leaves none behind.
+            ImgEarnUp.gameObject.SetActive(false);
+            ImgEarnDown.gameObject.SetActive(false);
             if (ConfigManager.CurPlayerConfig.bufConfig.ContainsKey(444))
             {
                 if (ConfigManager.CurPlayerConfig.bufConfig[444].BuildId == CurCarQuantitativeItem.id)
@@ -1006,7 +1014,8 @@ public class UiGameBegin : ItemBase
                 Lb_GetLockPrice.text = new BigInt(CurCarQuantitativeItem.unlock).GetUnitText();
                 BigInt Coin = ConfigManager.CurPlayerConfig.Coin;
                 BigInt CurPrice = new BigInt(CurCarQuantitativeItem.unlock);
-                if (Coin >= CurPrice)
+                // The same check as SetLock: enough coins and a reached level.
+                if (Coin >= CurPrice && ConfigManager.CurPlayerConfig.CaseIndex >= CurCarQuantitativeItem.unlocklv)
                 {
                     Bt_Getlock.gameObject.SetActive(true);
                     Bt_Unlock.gameObject.SetActive(false);
@@ -1145,7 +1154,7 @@ public class UiGameBegin : ItemBase
             RootUpgrade.gameObject.SetActive(false);
             RootUnLock.gameObject.SetActive(true);
             // Unlocking needs both enough coins and a reached level: CaseIndex of at least
-            // unlocklv. UpdateItemBt checks coins only.
+            // unlocklv. UpdateItemBt checks the same.
             if (temp2 >= temp1 && ConfigManager.CurPlayerConfig.CaseIndex >= CurCarQuantitativeItem.unlocklv)
             {
                 Bt_Getlock.gameObject.SetActive(true);

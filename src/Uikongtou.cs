@@ -72,7 +72,7 @@ public class UiKongtou : ItemBase
                 ConfigManager.UpdateCoin(ConfigManager.GetOfflineReward(3600));
                 // Dictionary.Add throws if key 999 already exists, so this relies on the Root0
                 // offer only being shown when no type 2 buff is present.
-                ConfigManager.CurPlayerConfig.bufConfig.Add(999, new BufItem(0, -1, 10800, 0, 2, 1));
+                ConfigManager.CurPlayerConfig.bufConfig.Add(999, new BufItem(999, -1, 10800, 0, 2, 1));
             }
             else
             {
