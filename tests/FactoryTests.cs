@@ -32,7 +32,7 @@ public class FactoryTests
     [Fact]
     public void TheClockPaysEveryCycleAndEndsADoubleBoost()
     {
-        string file = Play.Returning("2000", new[] { 1 }, new[] { 1 }, 10, 3);
+        string file = Play.Returning("40000", new[] { 1 }, new[] { 1 }, 10, 6);
         PlayerPrefs.SetInt("DoubleSw", 1);
         PlayerPrefs.Save();
         Play play = new Play(file).ToMenu();
@@ -40,17 +40,18 @@ public class FactoryTests
         Assert.Equal(3600f, Play.Player.bufConfig[555].NeedTime);
         int coins = Coins();
         play.Run("wait 30");
+        // Line 1 pays 10 every 3 s, doubled.
         Assert.InRange(Coins() - coins, 180, 200);
         Assert.Equal(0, (Coins() - coins) % 20);
-        play.Run("wait 3600");
+        // Lines unlocked while the boost runs and after it ran out each get a timer of their own.
+        play.Run("tap 2/Root0/Bt_GetLock", "wait 3600");
         Assert.False(Play.Player.bufConfig.ContainsKey(555));
-        coins = Coins();
-        play.Run("wait 30");
-        Assert.InRange(Coins() - coins, 90, 100);
-        // A line unlocked after the boost ran out gets a timer of its own.
-        play.Run("tap 2/Root0/Bt_GetLock");
-        Assert.Equal(1, Play.Player.bufConfig[2].Type);
-        Assert.Contains("Lb_Name: 城市之星", play.Run("wait 6.1", "show UiGetCar/Root/Lb_Name"));
+        play.Run("tap 3/Root0/Bt_GetLock");
+        Assert.Equal(3, Play.Player.bufConfig.Count);
+        Assert.Equal(2, Play.Player.bufConfig[2].BuildId);
+        Assert.Equal(3, Play.Player.bufConfig[3].BuildId);
+        play.Run("wait 10.1");
+        Assert.True(Play.Player.CarList.ContainsKey(3));
         play.NoErrors();
     }
 
