@@ -87,6 +87,9 @@ public class StartTests
         // The clock may pass a second boundary between the save and the start.
         Assert.Contains(Play.Player.Coin.SetToString(), new[] { "2300", "2323" });
         Assert.Contains("text Game/Canvas/UiOffline/Root/Lb_Nub: " + Play.Player.Coin.GetUnitText(), shown);
+        // The amount flies to the coin counter and is gone once the coins land.
+        Assert.Contains("UiCoinAni/Lb_Nub: " + Play.Player.Coin.GetUnitText(), play.Show("UiCoinAni"));
+        Assert.DoesNotContain("Lb_Nub", play.Run("wait 1.5", "show UiCoinAni"));
         play.NoErrors();
     }
 
