@@ -223,10 +223,6 @@ namespace UnityEngine
                 MarkDestroyed(go);
                 go.transform.AttachTo(null);
             }
-            else if (obj is Transform)
-            {
-                Debug.LogError("Destroying the Transform component is not allowed; destroy the GameObject instead.");
-            }
             else if (obj is Component c)
             {
                 if (c is MonoBehaviour b && b.awoken)
@@ -276,10 +272,6 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            if (routine == null)
-            {
-                throw new ArgumentNullException(nameof(routine));
-            }
             if (owner.destroyed || !owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");

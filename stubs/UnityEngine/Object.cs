@@ -26,10 +26,6 @@ namespace UnityEngine
                 int index = component.gameObject.components.IndexOf(component);
                 return clone.components[index];
             }
-            if ((object)original == null)
-            {
-                throw new System.ArgumentException("The Object you want to instantiate is null.");
-            }
             Object copy = (Object)original.MemberwiseClone();
             copy.name = original.name + "(Clone)";
             return copy;

@@ -78,11 +78,6 @@ namespace UnityEngine
         public static void Save()
         {
             Ensure();
-            string dir = Path.GetDirectoryName(Path.GetFullPath(filePath));
-            if (!string.IsNullOrEmpty(dir))
-            {
-                Directory.CreateDirectory(dir);
-            }
             using (FileStream stream = File.Create(filePath))
             using (Utf8JsonWriter writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
             {
@@ -131,26 +126,19 @@ namespace UnityEngine
             {
                 return;
             }
-            try
+            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(filePath)))
             {
-                using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(filePath)))
+                foreach (JsonProperty p in doc.RootElement.EnumerateObject())
                 {
-                    foreach (JsonProperty p in doc.RootElement.EnumerateObject())
+                    if (p.Value.ValueKind == JsonValueKind.Number)
                     {
-                        if (p.Value.ValueKind == JsonValueKind.Number && p.Value.TryGetInt32(out int i))
-                        {
-                            values[p.Name] = i;
-                        }
-                        else if (p.Value.ValueKind == JsonValueKind.String)
-                        {
-                            values[p.Name] = p.Value.GetString();
-                        }
+                        values[p.Name] = p.Value.GetInt32();
+                    }
+                    else
+                    {
+                        values[p.Name] = p.Value.GetString();
                     }
                 }
-            }
-            catch (JsonException e)
-            {
-                Debug.LogWarning("PlayerPrefs file " + filePath + " is not valid JSON: " + e.Message);
             }
         }
     }

@@ -18,14 +18,9 @@ namespace UnityEngine.SceneManagement
         // false; then, at the end of a frame, the current scene is destroyed and this one built.
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            if (!builders.TryGetValue(sceneName, out System.Action build))
-            {
-                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been registered.");
-                return null;
-            }
             AsyncOperation operation = new AsyncOperation();
             operation.sceneName = sceneName;
-            operation.build = build;
+            operation.build = builders[sceneName];
             Engine.AddSceneLoad(operation);
             return operation;
         }

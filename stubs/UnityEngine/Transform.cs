@@ -45,14 +45,6 @@ namespace UnityEngine
             {
                 return;
             }
-            for (Transform t = newParent; t != null; t = t.parentNode)
-            {
-                if (t == this)
-                {
-                    Debug.LogError("Cannot make " + name + " a child of itself or of its own child.");
-                    return;
-                }
-            }
             Vector3 worldPos = position;
             Quaternion worldRot = rotation;
             Vector3 worldScale = lossyScale;
