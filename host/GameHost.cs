@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -55,7 +57,8 @@ public class GameHost
     }
 
     /// <summary>
-    /// Carries out one command; false once the game has quit.
+    /// Carries out one command; false once the game has quit. An exception thrown by the game's
+    /// code is logged, as the engine logs a frame's, and the session goes on.
     /// </summary>
     public bool Exec(string line)
     {
@@ -65,6 +68,19 @@ public class GameHost
             return true;
         }
         Out.WriteLine("> " + line.Trim());
+        try
+        {
+            return Exec(words);
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+            return true;
+        }
+    }
+
+    bool Exec(string[] words)
+    {
         string arg = words.Length > 1 ? words[1] : string.Empty;
         switch (words[0])
         {
@@ -72,7 +88,7 @@ public class GameHost
                 Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
                 break;
             case "tap":
-                Button button = FindActive<Button>(arg);
+                Button button = Find<Button>(arg, true);
                 if (button == null)
                 {
                     Out.WriteLine("no button " + arg);
@@ -83,7 +99,7 @@ public class GameHost
                 }
                 break;
             case "type":
-                InputField input = FindActive<InputField>(arg);
+                InputField input = Find<InputField>(arg, true);
                 if (input == null)
                 {
                     Out.WriteLine("no input " + arg);
@@ -100,10 +116,25 @@ public class GameHost
                 Input.SetMouseButton(0, false);
                 break;
             case "trigger":
-                PeopleController.Self.gameObject.SendMessage("OnTriggerEnter", Touch(arg).GetComponent<Collider>());
-                break;
             case "collide":
-                PeopleController.Self.gameObject.SendMessage("OnCollisionExit", new Collision(Touch(arg).gameObject));
+                Transform touched = Touch(arg);
+                if (touched == null)
+                {
+                    Out.WriteLine("no object " + arg);
+                }
+                else if (!touched.gameObject.activeInHierarchy)
+                {
+                    // A hidden collider touches nothing.
+                    Out.WriteLine("inactive " + arg);
+                }
+                else if (words[0] == "trigger")
+                {
+                    PeopleController.Self.gameObject.SendMessage("OnTriggerEnter", touched.GetComponent<Collider>());
+                }
+                else
+                {
+                    PeopleController.Self.gameObject.SendMessage("OnCollisionExit", new Collision(touched.gameObject));
+                }
                 break;
             case "fall":
                 // What gravity does to a car that leaves the road.
@@ -166,15 +197,17 @@ public class GameHost
     }
 
     /// <summary>
-    /// The first active component T whose object's path ends with path.
+    /// The first component T (an active one when active) whose object's path ends with path; a
+    /// part NAME[N] of path is the N-th sibling of that name, a part without [N] the first.
     /// </summary>
-    static T FindActive<T>(string path) where T : Component
+    static T Find<T>(string path, bool active) where T : Component
     {
+        path = Regex.Replace(path, @"\[1\](?=/|$)", string.Empty);
         foreach (GameObject root in Engine.Roots())
         {
             foreach (T item in root.GetComponentsInChildren<T>())
             {
-                if (item.gameObject.activeInHierarchy && EndsWith(PathOf(item.transform), path))
+                if ((!active || item.gameObject.activeInHierarchy) && EndsWith(PathOf(item.transform), path))
                 {
                     return item;
                 }
@@ -185,21 +218,20 @@ public class GameHost
 
     /// <summary>
     /// The object at path, for the player's car to touch: an existing one, else made blank below
-    /// the longest part of the path that exists (or as a new root).
+    /// the longest part of the path that exists, as a prefab's content; null where none does.
     /// </summary>
     static Transform Touch(string path)
     {
         string[] names = path.Split('/');
         for (int i = names.Length; i > 0; i--)
         {
-            Transform found = FindActive<Transform>(string.Join("/", names, 0, i));
+            Transform found = Find<Transform>(string.Join("/", names, 0, i), false);
             if (found != null)
             {
                 return i == names.Length ? found : found.Find(string.Join("/", names, i, names.Length - i));
             }
         }
-        Transform root = new GameObject(names[0]).transform;
-        return names.Length == 1 ? root : root.Find(string.Join("/", names, 1, names.Length - 1));
+        return null;
     }
 
     static bool EndsWith(string fullpath, string path)
@@ -208,15 +240,49 @@ public class GameHost
     }
 
     /// <summary>
-    /// The object's path from its root, "(Clone)" left out.
+    /// The object's path from its root, each name as NameOf gives it.
     /// </summary>
     static string PathOf(Transform ts)
     {
-        string path = ts.name.Replace("(Clone)", string.Empty);
+        string path = NameOf(ts);
         for (Transform p = ts.parent; p != null; p = p.parent)
         {
-            path = p.name.Replace("(Clone)", string.Empty) + "/" + path;
+            path = NameOf(p) + "/" + path;
         }
         return path;
+    }
+
+    /// <summary>
+    /// The object's name, "(Clone)" left out, with [N] after it where it is the N-th sibling of
+    /// that name (N from 2).
+    /// </summary>
+    static string NameOf(Transform ts)
+    {
+        string name = ts.name.Replace("(Clone)", string.Empty);
+        List<Transform> siblings = new List<Transform>();
+        if (ts.parent == null)
+        {
+            foreach (GameObject root in Engine.Roots())
+            {
+                siblings.Add(root.transform);
+            }
+        }
+        else
+        {
+            for (int i = 0; i < ts.parent.childCount; i++)
+            {
+                siblings.Add(ts.parent.GetChild(i));
+            }
+        }
+        int n = 1;
+        int index = siblings.IndexOf(ts);
+        for (int i = 0; i < index; i++)
+        {
+            if (siblings[i].name.Replace("(Clone)", string.Empty) == name)
+            {
+                n++;
+            }
+        }
+        return n == 1 ? name : name + "[" + n + "]";
     }
 }

@@ -98,7 +98,8 @@ public class AiManager : MonoBehaviour
 
 /// <summary>
 /// One AI car. It drives from piece to piece of the track; CurNub grows with the share of the
-/// track covered and reaches MapManager's MainMapNub at the last piece, where the car stops.
+/// track covered and reaches MapManager's MainMapNub at the last piece, the finish, which adds
+/// its points and where the car stops.
 /// </summary>
 public class AiCar : MonoBehaviour
 {
@@ -146,11 +147,15 @@ public class AiCar : MonoBehaviour
         }
         transform.position = target;
         CurNub = MapManager.Self.MainMapNub * TargetIndex / (Track.Count - 1);
-        UiGame.Self.SetScheduleRanking();
         TargetIndex++;
         if (TargetIndex >= Track.Count)
         {
+            // The finish scores as it does for the player's car: each later finisher 10 fewer.
+            CurNub += PeopleController.Self.CollisionListDic["End"];
+            PeopleController.Self.CollisionListDic["End"] -= 10;
+            UiEnding.Self.CurName.Add(AiName);
             IsRun = false;
         }
+        UiGame.Self.SetScheduleRanking();
     }
 }

@@ -60,7 +60,8 @@ public class AutoIE : MonoBehaviour
         {
             BufItem buf = bufConfig[key];
             buf.UseTime += time;
-            bool isend = buf.UseTime >= buf.NeedTime;
+            float over = buf.UseTime - buf.NeedTime;
+            bool isend = over >= 0;
             if (isend)
             {
                 buf.UseTime = buf.NeedTime;
@@ -68,12 +69,12 @@ public class AutoIE : MonoBehaviour
             if (buf.Type == 1)
             {
                 // A full cycle is reported as NeedTime, so the line sees it complete before it is
-                // paid; then the timer starts again.
+                // paid; then the next cycle starts with the time past its end.
                 GameManager.Self.UpdateBuffer(buf.BuildId, buf.UseTime, buf.NeedTime);
                 if (isend)
                 {
                     GameManager.Self.UpdateBuildEarn(buf.BuildId);
-                    buf.UseTime = 0;
+                    buf.UseTime = over;
                 }
                 continue;
             }

@@ -47,7 +47,7 @@ public class UiShowBt : ItemBase
 
     /// <summary>
     /// Hides the prompt and backdrop, then moves the large copy to the real button's position. The
-    /// real button is enabled and the panel hidden only after the 0.5 s move.
+    /// panel is hidden and the real button enabled only after the 0.5 s move.
     /// </summary>
     void ClickNext()
     {
@@ -58,8 +58,8 @@ public class UiShowBt : ItemBase
             BtList[0].DOScale(Vector3.one, 0.5f);
             BtList[0].DOMove(UiGameBegin.Self.Bt_Kongtou.transform.position, 0.5f).OnComplete(() =>
             {
-                UiGameBegin.Self.SetBt();
                 Hide();
+                UiGameBegin.Self.SetBt();
             });
         }
         else
@@ -67,8 +67,8 @@ public class UiShowBt : ItemBase
             BtList[1].DOScale(Vector3.one, 0.5f);
             BtList[1].DOMove(UiGameBegin.Self.Bt_Double.transform.position, 0.5f).OnComplete(() =>
             {
-                UiGameBegin.Self.SetBt();
                 Hide();
+                UiGameBegin.Self.SetBt();
             });
         }
     }

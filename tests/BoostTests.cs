@@ -102,17 +102,17 @@ public class BoostTests
     public void SponsorsRaiseALineOrCutItsPriceAndLeaveTheList()
     {
         Play play = new Play(Play.Returning("800", new[] { 1 }, new[] { 1 })).ToMenu();
-        string list = play.Run("tap Bt_Zanzhu", "wait 1", "show Content/Item/Bt_");
+        string list = play.Run("tap Bt_Zanzhu", "wait 1", "show Content/Item");
         Assert.Contains("Item/Bt_Get/Lb_Nub: 500\n", list);
-        Assert.Contains("Item/Bt_Get/Lb_Nub: 300\n", list);
-        Assert.Contains("Item/Bt_CantGet/LbTip: 10K\n", list);
+        Assert.Contains("Item[2]/Bt_Get/Lb_Nub: 300\n", list);
+        Assert.Contains("Item[3]/Bt_CantGet/LbTip: 10K\n", list);
         int coins = Coins();
         play.Run("tap Content/Item/Bt_Get", "tap Content/Item/Bt_Get");
         Assert.Equal(coins - 800, Coins());
-        list = play.Run("tap UiSponsor/Root/Bt_Close", "wait 1", "tap Bt_Zanzhu", "show Content/Item/Bt_");
+        list = play.Run("tap UiSponsor/Root/Bt_Close", "wait 1", "tap Bt_Zanzhu", "show Content/Item");
         Assert.DoesNotContain(": 500\n", list);
         Assert.DoesNotContain(": 300\n", list);
-        Assert.Contains("Item/Bt_CantGet/LbTip: 800M\n", list);
+        Assert.Contains("/Bt_CantGet/LbTip: 800M\n", list);
         Assert.Equal(2, PlayerPrefs.GetInt("Sponsor_1_1"));
         Assert.Equal(90, PlayerPrefs.GetInt("Sponsor_1_2"));
         Assert.Contains("Root1/EarnText: 20\n", play.Run("tap UiSponsor/Root/Bt_Close", "wait 3.2", "show Content/1/Root1/EarnText"));
@@ -125,7 +125,7 @@ public class BoostTests
         Play play = new Play(Play.Returning("390", new[] { 1 }, new[] { 1 })).ToMenu();
         int coins = Coins();
         // Sponsor 2 cuts line 1's price of 100 to 90.
-        play.Run("tap Bt_Zanzhu", "tap Content/Item/Bt_Get", "tap UiSponsor/Root/Bt_Close", "tap 1/Root1/Bt_UpGrade");
+        play.Run("tap Bt_Zanzhu", "tap Content/Item[2]/Bt_Get", "tap UiSponsor/Root/Bt_Close", "tap 1/Root1/Bt_UpGrade");
         Assert.Equal(coins - 300 - 90, Coins());
         Assert.Contains("Bt_UnUpGrade/Lb_Money: 103\n", play.Show("Content/1/Root1/Bt_UnUpGrade"));
         play.NoErrors();

@@ -56,6 +56,19 @@ public class FactoryTests
     }
 
     [Fact]
+    public void ALinePaysOnceEveryCdSeconds()
+    {
+        Play play = new Play(Play.Returning("0", new[] { 1 }, new[] { 1 })).ToMenu();
+        int coins = Coins();
+        float used = Play.Player.bufConfig[1].UseTime;
+        play.Run("wait 312");
+        // Line 1 earns 10 every 3 s: 104 pays, as many as whole cycles fit.
+        Assert.Equal(104, (int)((used + 312) / 3));
+        Assert.Equal(1040, Coins() - coins);
+        play.NoErrors();
+    }
+
+    [Fact]
     public void ALineBelowItsLevelStaysLockedWhenCoinsArrive()
     {
         Play play = new Play(Play.Returning("2500", new[] { 1 }, new[] { 1 })).ToMenu();
@@ -72,8 +85,13 @@ public class FactoryTests
         Play play = new Play(Play.Returning("200000000", new[] { 1 }, new[] { 1 }, 10, 20)).ToMenu();
         Assert.DoesNotContain("button", play.Show("UiGameBegin/Bt_Double") + play.Show("UiGameBegin/Bt_Kongtou"));
         Assert.Contains("Root/Text: 解锁双倍", play.Run("tap 3/Root0/Bt_GetLock", "wait 1", "show UiShowBt"));
+        // Line 3's first car comes while the pop-up is open and waits for it to close.
+        play.Run("wait 10");
+        Assert.DoesNotContain("Lb_Name:", play.Show("UiGetCar/Root/Lb_Name"));
         play.Run("tap UiShowBt/Root/Bt_Ok", "wait 1");
         Assert.Contains("button Game/Canvas/UiGameBegin/Bt_Double", play.Show("UiGameBegin/Bt_Double"));
+        Assert.Contains("Lb_Name: 疾风", play.Show("UiGetCar/Root/Lb_Name"));
+        Assert.Contains("Lb_Car: 疾风", play.Run("tap UiGetCar/Root/Bt_Ok", "wait 1", "show Lb_Car"));
         Assert.Contains("Root/Text: 解锁空投", play.Run("tap 6/Root0/Bt_GetLock", "wait 1", "show UiShowBt"));
         play.Run("tap UiShowBt/Root/Bt_Ok", "wait 1");
         Assert.Contains("button Game/Canvas/UiGameBegin/Bt_Kongtou", play.Show("UiGameBegin/Bt_Kongtou"));

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -9,12 +10,14 @@ public class RaceTests
     [Fact]
     public void ChosenCarDrivesTheNextRace()
     {
-        Play play = new Play(Play.Returning("1000", new[] { 1 }, new[] { 1, 3 })).ToMenu();
+        Play play = new Play(Play.Returning("1000", new[] { 1 }, new[] { 1, 2, 3 })).ToMenu();
         play.Run("tap UiGameBegin/Bt_Change", "wait 1");
         string list = play.Show("UiChangeCar");
         Assert.Contains("Item/Lb_Name: 小蜜蜂", list);
-        Assert.Contains("Item/Lb_Name: 疾风", list);
-        play.Run("tap Item/Bt_Use", "tap UiChangeCar/Root/Bt_Close", "wait 1");
+        Assert.Contains("Item[3]/Lb_Name: 疾风", list);
+        // The third row, by the path that show prints for it.
+        Assert.Contains("button Game/Canvas/UiChangeCar/Root/ScrollView/Viewport/Content/Item[3]/Bt_Use", list);
+        play.Run("tap Content/Item[3]/Bt_Use", "tap UiChangeCar/Root/Bt_Close", "wait 1");
         Assert.Contains("Lb_Car: 疾风", play.Show("UiGameBegin/Bg_Carss"));
         play.Run("tap UiGameBegin/Bt_Begin", "wait 3");
         Assert.True(Drives(3));
@@ -49,10 +52,15 @@ public class RaceTests
         play.Run("wait 10");
         Assert.All(AiManager.Self.AiCarList, car => Assert.InRange(car.CurNub, 1, MapManager.Self.MainMapNub - 1));
         play.Run("wait 40");
-        Assert.All(AiManager.Self.AiCarList, car => Assert.Equal(MapManager.Self.MainMapNub, car.CurNub));
+        // Each AI car that reaches the finish scores it, 10 fewer than the one before.
+        int end = MapManager.Self.MainMapNub + 100;
+        Assert.Equal(new[] { end, end - 10, end - 20 }, AiManager.Self.AiCarList.Select(car => car.CurNub).OrderByDescending(nub => nub));
         Assert.All(AiManager.Self.AiCarList, car => Assert.False(car.IsRun));
-        // The player has scored nothing, so the HUD must not rank the player first.
-        Assert.DoesNotContain("Body0/Text: 1.阿飞", play.Show("UiGame/Body"));
+        Assert.Contains("Body3/Text: 4.阿飞", play.Show("UiGame/Body"));
+        // Crossing the finish behind them loses.
+        string screen = play.Run("trigger Edit#ZhongDian/End", "wait 4.5", "show Canvas");
+        Assert.Contains("UiEndLose", screen);
+        Assert.DoesNotContain("UiEnding", screen);
         play.NoErrors();
     }
 
@@ -72,14 +80,14 @@ public class RaceTests
     public void WinPaysThePlayersRowAndMovesToTheNextLevel()
     {
         Play play = Race(1);
-        string result = play.Run("trigger Coin1", "trigger Coin2", "trigger Edit#ZhongDian/End", "wait 4.5", "show UiEnding");
+        string result = play.Run("trigger Obs#Jinbi/Coin", "trigger Obs#Jinbi[2]/Coin", "trigger Edit#ZhongDian/End", "wait 4.5", "show UiEnding");
         Assert.Contains("Rank0/Text: 阿飞", result);
         Assert.Contains("Rank3/Text: ", result);
         string before = Play.Player.Coin.SetToString();
         play.Run("tap UiEnding/Root/Scale/CoinRoot/Bt_Get");
         string paid = Paid(before);
         Assert.Equal(2, Play.Player.CaseIndex);
-        Assert.Contains("Lb_Nub: " + new BigInt(paid).GetUnitText(), play.Run("wait 0.3", "show UiCoinAni"));
+        Assert.Contains("Lb_Nub[2]: " + new BigInt(paid).GetUnitText(), play.Run("wait 0.3", "show UiCoinAni"));
         string menu = play.Run("wait 1.5", "show Canvas");
         Assert.DoesNotContain("UiCoinAni", menu);
         Assert.False(UiCoinAni.Self.Father.activeSelf);
@@ -94,7 +102,9 @@ public class RaceTests
     public void FallLosesPaysTheCoinsAndKeepsTheLevel()
     {
         Play play = Race(3);
-        Assert.Contains("Lb_Coin: 34", play.Run("trigger Coin1", "trigger Coin2", "fall", "wait 0.1", "show UiEndLose"));
+        // A coin already taken is hidden, and a hidden collider touches nothing.
+        play.Run("trigger Obs#Jinbi/Coin", "wait 1", "trigger Obs#Jinbi/Coin");
+        Assert.Contains("Lb_Coin: 34", play.Run("trigger Obs#Jinbi[2]/Coin", "fall", "wait 0.1", "show UiEndLose"));
         Assert.All(AiManager.Self.AiCarList, car => Assert.False(car.IsRun));
         string before = Play.Player.Coin.SetToString();
         play.Run("tap UiEndLose/Root/Bt_Get");
@@ -120,7 +130,7 @@ public class RaceTests
         play.Run("ad yes", "tap UiEnding/Root/Scale/CoinRoot/Bt_Double");
         Assert.Equal("17300", Paid(before));
         Assert.Equal(2, Play.Player.CaseIndex);
-        play.Run("wait 3", "tap UiGameBegin/Bt_Begin", "wait 3", "trigger Coin1", "fall", "wait 0.1", "ad no");
+        play.Run("wait 3", "tap UiGameBegin/Bt_Begin", "wait 3", "trigger Obs#Jinbi/Coin", "fall", "wait 0.1", "ad no");
         before = Play.Player.Coin.SetToString();
         screen = play.Run("tap UiEndLose/Root/Button", "show Canvas");
         Assert.Equal("0", Paid(before));

@@ -63,6 +63,17 @@ public class StartTests
     }
 
     [Fact]
+    public void AClaimIsKeptWhenASecondFastTapThrows()
+    {
+        string file = Play.Returning("0", new[] { 1 }, new[] { 1 }, 9 * 3600);
+        Play play = new Play(file);
+        play.Run("tap UiGetPrize/Root/Bt_Get", "tap UiGetPrize/Root/Bt_Get");
+        play.Quit();
+        new Play(file);
+        Assert.True(Play.Player.CarList.ContainsKey(24));
+    }
+
+    [Fact]
     public void NoNewDayBeforeEightHoursOrWhileADayIsUnclaimed()
     {
         new Play(Play.Returning("0", new[] { 1 }, new[] { 1 }, 7 * 3600));
@@ -88,7 +99,7 @@ public class StartTests
         Assert.Contains(Play.Player.Coin.SetToString(), new[] { "2300", "2323" });
         Assert.Contains("text Game/Canvas/UiOffline/Root/Lb_Nub: " + Play.Player.Coin.GetUnitText(), shown);
         // The amount flies to the coin counter and is gone once the coins land.
-        Assert.Contains("UiCoinAni/Lb_Nub: " + Play.Player.Coin.GetUnitText(), play.Show("UiCoinAni"));
+        Assert.Contains("UiCoinAni/Lb_Nub[2]: " + Play.Player.Coin.GetUnitText(), play.Show("UiCoinAni"));
         Assert.DoesNotContain("Lb_Nub", play.Run("wait 1.5", "show UiCoinAni"));
         play.NoErrors();
     }

@@ -95,7 +95,7 @@ namespace UnityEngine
             System.Console.Error.WriteLine("Error: " + message);
         }
 
-        internal static void LogException(System.Exception e)
+        public static void LogException(System.Exception e)
         {
             System.Console.Error.WriteLine("Exception: " + e);
         }
