@@ -234,8 +234,7 @@ public class ConfigManager
         foreach (var temp in ConfigManager.CurPlayerConfig.buildConfig)
         {
             int sonlevel = 1;
-            // Only the entry whose id equals carid gets the saved level and the doubling. Every
-            // other entry keeps a level of 1.
+            // Only the entry whose id equals carid counts, with its saved level and the doubling.
             if (carid == temp.Value.id)
             {
                 if (PlayerPrefs.HasKey("Sponsor_" + temp.Value.id.ToString() + "_" + 1))
@@ -246,11 +245,11 @@ public class ConfigManager
                 {
                     sonlevel = sonlevel * 2;
                 }
+
+
+
+                dd = dd + new BigInt(temp.Value.earn) / temp.Value.cd * sonlevel;
             }
-
-
-
-            dd = dd + new BigInt(temp.Value.earn) / temp.Value.cd * sonlevel;
         }
         dd = dd * time;
 

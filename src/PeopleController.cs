@@ -770,9 +770,10 @@ public class PeopleController : MonoBehaviour
                 {
                     RestIng = true;
                     int nub = 0;
-                    // The first tween stops 10° short of the target heading, and the 0.15 s second
-                    // tween finishes the turn. This gives a two-stage settle.
-                    if (CurTrueOrientation > 0)
+                    // The first tween stops 10° short of the target heading in the direction of the
+                    // last turn (right turns raise it), and the 0.15 s second tween finishes the
+                    // turn. This gives a two-stage settle.
+                    if (Round == 2)
                     {
                         nub = CurTrueOrientation - 10;
                     }

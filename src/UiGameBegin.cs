@@ -922,6 +922,10 @@ public class UiGameBegin : ItemBase
                     fastindex = 0;
                 }
             }
+            else
+            {
+                Sp_SliderFast.gameObject.SetActive(false);
+            }
             
             if (t >= 1)
             {

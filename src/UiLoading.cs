@@ -13,6 +13,7 @@ public class UiLoading : ItemBase
     private Sprite[] img = new Sprite[4];
     private System.Action A;
     private Image AniImg;
+    private Coroutine AniCor;
 
     public UiLoading(Transform ts)
     {
@@ -44,9 +45,14 @@ public class UiLoading : ItemBase
         // Each call replaces any pending callback, so only the latest action runs on Hide.
         A = null;
         A = action;
-        // Every call starts another coroutine on GameManager. A coroutine only stops once Father
-        // is inactive when its inner loops complete, which takes up to 3 s (5 × 4 × 0.15 s).
-        GameManager.Self.StartCoroutine(Ani());
+        // Each call stops the previous animation coroutine on GameManager before starting one. A
+        // coroutine otherwise stops once Father is inactive when its inner loops complete, which
+        // takes up to 3 s (5 × 4 × 0.15 s).
+        if (AniCor != null)
+        {
+            GameManager.Self.StopCoroutine(AniCor);
+        }
+        AniCor = GameManager.Self.StartCoroutine(Ani());
     }
 
     IEnumerator Ani()

@@ -13,6 +13,7 @@ public class UiOffline : ItemBase
     private Button Bt_Get;
     private Button Bt_Double;
     private BigInt CurEarn;
+    private bool Paid;
     private Text Lb_Earn;
     private Button Bt_Close;
     private Transform AniRoot;
@@ -57,12 +58,13 @@ public class UiOffline : ItemBase
     }
 
     /// <summary>
-    /// With DirectlyTo set, coins are credited right away, and Collect would credit CurEarn a
-    /// second time.
+    /// With DirectlyTo set, coins are credited right away; Collect then pays nothing more and the
+    /// ad button only the second half of the double.
     /// </summary>
     public void SetShow(BigInt Earn, bool DirectlyTo = false)
     {
         CurEarn = Earn;
+        Paid = DirectlyTo;
         Show();
         Lb_Earn.text = Earn.GetUnitText();
         if (DirectlyTo)
@@ -78,9 +80,9 @@ public class UiOffline : ItemBase
             if (state)
             {
                 SoundHelper.Self.PlaySound("offline");
-                // Only the doubled amount is credited, never the base amount on top of it. On ad
-                // failure the pop-up stays open so the player can still collect.
-                ConfigManager.UpdateCoin(CurEarn * 2);
+                // Only the doubled amount is credited in all, never the base amount on top of it.
+                // On ad failure the pop-up stays open so the player can still collect.
+                ConfigManager.UpdateCoin(Paid ? CurEarn : CurEarn * 2);
                 UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, (CurEarn * 2).GetUnitText());
                 Hide();
             }
@@ -94,7 +96,10 @@ public class UiOffline : ItemBase
     void ClickGet()
     {
         SoundHelper.Self.PlaySound("offline");
-        ConfigManager.UpdateCoin(CurEarn);
+        if (!Paid)
+        {
+            ConfigManager.UpdateCoin(CurEarn);
+        }
         UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, CurEarn.GetUnitText());
         Hide();
     }

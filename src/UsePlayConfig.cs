@@ -46,6 +46,7 @@ public class UsePlayConfig{
 		}
 		Day = playerConfig.Day;
 		LeaveTime = playerConfig.LeaveTime;
+		LeaveCoinLv = playerConfig.LeaveCoinLv;
 		Coin = new BigInt(playerConfig.Coin);
 	}
 	//序列化
@@ -70,6 +71,7 @@ public class UsePlayConfig{
 			result.CarList.Add(item.Value);
 		}
 		result.Day = Day;
+		result.LeaveTime = LeaveTime;
 		result.LeaveCoinLv = LeaveCoinLv;
 		result.Coin = Coin.SetToString();
 		return result;

@@ -158,6 +158,18 @@ public class BoostTests
             Assert.True(popup.Contains("大量退货") ? Coins() < coins : Coins() > coins);
         }
         play.NoErrors();
+
+        // An order bonus pays an hour of that car's line alone: line 1 makes 10 every 3 s.
+        file = Play.Returning("1000", new[] { 1, 2 }, new[] { 1, 2 });
+        PlayerPrefs.SetInt("ramcarnub", 0);
+        PlayerPrefs.Save();
+        play = new Play(file);
+        UnityEngine.Random.InitState(26);
+        Assert.Contains("小蜜蜂订单暴增", play.ToMenu().Show("UiRandomCar/Root/Lb_Tip0"));
+        coins = Coins();
+        play.Run("tap UiRandomCar/Root/Bt_Ok");
+        Assert.Equal(coins + 10800, Coins());
+        play.NoErrors();
     }
 
     [Fact]

@@ -63,6 +63,7 @@ public class Play
         config.CaseIndex = caseIndex;
         config.CarIndex = cars[0];
         config.Coin = coin;
+        config.LeaveCoinLv = 1;
         config.LeaveTime = (ConfigManager.GetTimeStamp(true) - secondsAway).ToString();
         config.buildConfig = new List<CarQuantitativeItem>();
         config.bufConfig = new BufConfig();

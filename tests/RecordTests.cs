@@ -56,6 +56,10 @@ public class RecordTests
         Assert.Equal(3600f, read.bufConfig.list[0].NeedTime);
         // A null list is written as null, which leaves the reader's list as it was.
         Assert.Equal(1, Assert.Single(read.CarList).CarIndex);
+        // The game's own record keeps the leave time when it is saved again.
+        UsePlayConfig use = new UsePlayConfig();
+        use.Unserialized(read);
+        Assert.Equal("1700000000", use.Serialized().LeaveTime);
     }
 
     [Fact]

@@ -43,6 +43,8 @@ public class StartTests
         string earned = Play.Player.Coin.SetToString();
         Assert.NotEqual("12345", earned);
         Assert.Contains("\"Coin\":\"" + earned + "\"", PlayerPrefs.GetString("PlayerConfig"));
+        // The leave coin level a save holds is kept.
+        Assert.Contains("\"LeaveCoinLv\":1,", PlayerPrefs.GetString("PlayerConfig"));
         play.Quit();
 
         new Play(file);
@@ -113,6 +115,18 @@ public class StartTests
         Assert.Contains("button Game/Canvas/UiOffline/Root/Bt_Get", play.Show("UiOffline"));
         play.Run("ad yes", "tap UiOffline/Root/Bt_Double");
         Assert.Contains(Play.Player.Coin.SetToString(), new[] { "600", "606" });
+        // Earnings credited as the pop-up opens are not paid again: Collect adds nothing more, the
+        // ad the second half.
+        play.Run("wait 1");
+        string coins = (Play.Player.Coin + new BigInt(500)).SetToString();
+        UiOffline.Self.SetShow(new BigInt(500), true);
+        play.Run("tap UiOffline/Root/Bt_Get");
+        Assert.Equal(coins, Play.Player.Coin.SetToString());
+        play.Run("wait 1");
+        coins = (Play.Player.Coin + new BigInt(1000)).SetToString();
+        UiOffline.Self.SetShow(new BigInt(500), true);
+        play.Run("tap UiOffline/Root/Bt_Double");
+        Assert.Equal(coins, Play.Player.Coin.SetToString());
         play.NoErrors();
     }
 }

@@ -91,6 +91,11 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            routine.done = true;
+        }
+
         public void StopAllCoroutines()
         {
             Engine.StopCoroutines(this);
