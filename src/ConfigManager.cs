@@ -19,8 +19,8 @@ public class ConfigManager
     public static Dictionary<int, ramcaritem> RamcarConfig;
     public static Dictionary<int, SuffixItem> SuffixTextConfig;
     public static AiConfig CurAiConfig;
-    public static Dictionary<int, LanguageItem> ClinetLanguageConfig;
-    public static Dictionary<string, MinganItem> ClinetMinganConfig;
+    public static Dictionary<int, LanguageItem> ClientLanguageConfig;
+    public static Dictionary<string, MinganItem> ClientMinganConfig;
     public static Dictionary<int, SponsorItem> ClientSponsorConfig;
     // Use this for initialization
 
@@ -29,7 +29,7 @@ public class ConfigManager
 
         InitLanguageConfig();
 
-        Initsuffconfig();
+        InitSuffixConfig();
 
         InitCarConfig();
 
@@ -41,7 +41,7 @@ public class ConfigManager
         InitRamCarConfig();
     }
 
-    public static void Initsuffconfig()
+    public static void InitSuffixConfig()
     {
         SuffixConfig aa = new SuffixConfig();
         aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/unit"));
@@ -71,24 +71,24 @@ public class ConfigManager
 
     public static void InitLanguageConfig()
     {
-        ClinetLanguageConfig = new Dictionary<int, LanguageItem>();
+        ClientLanguageConfig = new Dictionary<int, LanguageItem>();
         LanguageConfig aa = new LanguageConfig();
         aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/languageconfig"));
         for (int i = 0; i < aa.list.Count; ++i)
         {
 
-            ClinetLanguageConfig.Add(aa.list[i].id, aa.list[i]);
+            ClientLanguageConfig.Add(aa.list[i].id, aa.list[i]);
 
         }
 
     }
 
     /// <summary>
-    /// Init does not call this, so ClinetMinganConfig stays null until this runs.
+    /// Init does not call this, so ClientMinganConfig stays null until this runs.
     /// </summary>
     public static void InitMinganConfig()
     {
-        ClinetMinganConfig = new Dictionary<string, MinganItem>();
+        ClientMinganConfig = new Dictionary<string, MinganItem>();
         MinganConfig aa = new MinganConfig();
 
         aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/configmingan"));
@@ -96,9 +96,9 @@ public class ConfigManager
         {
             // A repeated str keeps the first item and drops later ones, so a duplicate word in the
             // data does not throw.
-            if (!ClinetMinganConfig.ContainsKey(aa.list[i].str))
+            if (!ClientMinganConfig.ContainsKey(aa.list[i].str))
             {
-                ClinetMinganConfig.Add(aa.list[i].str, aa.list[i]);
+                ClientMinganConfig.Add(aa.list[i].str, aa.list[i]);
             }
 
         }
@@ -323,7 +323,7 @@ public class ConfigManager
         CurPlayerConfig.Coin = cc;
 
         // Runs after the new balance is stored, so the display reads the updated coin value.
-        GameManager.Self.UpdateGlod();
+        GameManager.Self.UpdateGold();
     }
 
 }

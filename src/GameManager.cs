@@ -15,11 +15,11 @@ public class GameManager : MonoBehaviour
 	[HideInInspector]
 	public Transform UiRoot;
 	[HideInInspector]
-	public Transform PeoPleCamTrans;
+	public Transform PeopleCamTrans;
 	/// <summary>
 	/// 快速收款飞金币
 	/// </summary>
-	public InterUpdateCoin UpdateGlod;
+	public InterUpdateCoin UpdateGold;
 	public UpdateBuild UpdateBuildEarn;
 	public UpdateBufferSlider UpdateBuffer;
 	public UpdateBufferSlider UpdateKongtouBuf;
@@ -39,9 +39,9 @@ public class GameManager : MonoBehaviour
 		Bg = transform.Find("floor").gameObject;
 		ConfigManager.Init();
 		UiRoot = transform.Find("Canvas");
-		PeoPleCamTrans = transform.Find("PeoCamera");
-		defaultcampos = PeoPleCamTrans.position;
-		defaultcameuler = PeoPleCamTrans.eulerAngles;
+		PeopleCamTrans = transform.Find("PeoCamera");
+		defaultcampos = PeopleCamTrans.position;
+		defaultcameuler = PeopleCamTrans.eulerAngles;
 		float defaultwidth = 1080;
 		float defaultheight = 1920;
 		float screenx = Screen.width;
@@ -95,7 +95,7 @@ public class GameManager : MonoBehaviour
 		}
 
 		//离线时长
-		int offeset = (int)ConfigManager.GetTimeStamp(true) - (int.Parse(ConfigManager.CurPlayerConfig.LeaveTime));
+		int offset = (int)ConfigManager.GetTimeStamp(true) - (int.Parse(ConfigManager.CurPlayerConfig.LeaveTime));
 
 		//登录处理
 		if (!PlayerPrefs.HasKey("SignDay"))
@@ -112,7 +112,7 @@ public class GameManager : MonoBehaviour
 			if (SignDay == HasSignDay)
 			{
 				//离线时长超过8小时,登录天数加1
-				if (offeset > 28800)
+				if (offset > 28800)
 				{
 					if (PlayerPrefs.HasKey("PlayCount"))
 					{
@@ -128,7 +128,7 @@ public class GameManager : MonoBehaviour
 		UiGameBegin.Self.SetShow();
 
 		//离线了
-		if (offeset != 0)
+		if (offset != 0)
 		{
 			int SignDay = PlayerPrefs.GetInt("SignDay");
 			int HasSignDay = PlayerPrefs.GetInt("HasSignDay");
@@ -141,7 +141,7 @@ public class GameManager : MonoBehaviour
 					AutoIE.Self.StartIe();
 					UiTurnTable.Self.SetShow(() =>
 					{
-						UiOffline.Self.SetShow(ConfigManager.GetOfflineReward(offeset), false);
+						UiOffline.Self.SetShow(ConfigManager.GetOfflineReward(offset), false);
 					});
 				});
 
@@ -151,7 +151,7 @@ public class GameManager : MonoBehaviour
 				AutoIE.Self.StartIe();
 				UiTurnTable.Self.SetShow(() =>
 				{
-					UiOffline.Self.SetShow(ConfigManager.GetOfflineReward(offeset), false);
+					UiOffline.Self.SetShow(ConfigManager.GetOfflineReward(offset), false);
 				});
 			}
 		}
@@ -175,10 +175,10 @@ public class GameManager : MonoBehaviour
 
 
 	int index = 1;
-	public void RestCamPos()
+	public void ResetCamPos()
 	{
-		PeoPleCamTrans.position = defaultcampos;
-		PeoPleCamTrans.eulerAngles = defaultcameuler;
+		PeopleCamTrans.position = defaultcampos;
+		PeopleCamTrans.eulerAngles = defaultcameuler;
 	}
 
 	void OnGUI()

@@ -522,7 +522,7 @@ public class MapManager : MonoBehaviour
         else
         {
             UiGame.Self.SetShow();
-            GameManager.Self.RestCamPos();
+            GameManager.Self.ResetCamPos();
             UiLoading.Self.Hide();
         }
     }

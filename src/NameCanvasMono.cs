@@ -7,7 +7,7 @@ public class NameCanvasMono : MonoBehaviour
     /// </summary>
     private void FixedUpdate()
     {
-        this.transform.LookAt(GameManager.Self.PeoPleCamTrans);
+        this.transform.LookAt(GameManager.Self.PeopleCamTrans);
         // Replaces an exact heading of 0 with -180 so the label is flipped to face the camera.
         if (this.transform.eulerAngles.y == 0)
         {

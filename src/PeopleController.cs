@@ -40,7 +40,7 @@ public class PeopleController : MonoBehaviour
     bool BeginGame = false;
     Rigidbody CurRigBody = null;
     private bool BeginAround;
-    private bool RestIng;
+    private bool Resetting;
     float AroundAddSpeed;
     float CumulativeSpeed = 0;
     float TargetCumulativeSpeed = 1.5f;
@@ -59,7 +59,7 @@ public class PeopleController : MonoBehaviour
     public int CoinNub = 0;
     public bool PlayEnding = false;
     public ParticleSystem parend1,parend2;
-    bool RestModelEular = false;
+    bool ResetModelEuler = false;
     public void Awake()
     {
         CurRigBody = transform.GetComponent<Rigidbody>();
@@ -73,7 +73,7 @@ public class PeopleController : MonoBehaviour
                 "End"
             };
         // Progress points per collider name, added to CurNub on collision exit. Curve pieces score
-        // by angle: 90→2, 180→4, 270→6, 360→8. InitPeoPle resets "End" to 100 on every start.
+        // by angle: 90→2, 180→4, 270→6, 360→8. InitPeople resets "End" to 100 on every start.
         CollisionListDic = new Dictionary<string, int>();
         CollisionListDic.Add(CollisionList[0], 2);
         CollisionListDic.Add(CollisionList[1], 1);
@@ -100,7 +100,7 @@ public class PeopleController : MonoBehaviour
         CumulativeOffsetAngle = 0;
         transform.eulerAngles = Vector3.zero;
         transform.localPosition = new Vector3(0, 0, 0.86f);
-        GameManager.Self.PeoPleCamTrans.position = new Vector3(0, 3f, -0.21f);
+        GameManager.Self.PeopleCamTrans.position = new Vector3(0, 3f, -0.21f);
         LastPeoVct = transform.position;
         SetCasePropertyInit(ConfigManager.CurPlayerConfig.CaseIndex, ConfigManager.CurPlayerConfig.CarIndex);
     }
@@ -132,7 +132,7 @@ public class PeopleController : MonoBehaviour
         // The car starts 2 units behind its rest z and eases forward to 0.86 over 2 s. SetAiBegin
         // waits the same 2 s, so the start sound and the AI begin when the car arrives.
         transform.localPosition = new Vector3(0, 0, transform.localPosition.z - 2);
-        InitPeoPle();
+        InitPeople();
         transform.DOLocalMoveZ(0.86f, 2f);
         // The coroutine runs on SoundHelper rather than on this object. It keeps running even
         // though this object may call StopAllCoroutines when entering a curve.
@@ -167,14 +167,14 @@ public class PeopleController : MonoBehaviour
     public void StartGame()
     {
         BeginGame = true;
-        parswtich = false;
+        parSwitch = false;
         CurRigBody.useGravity = true;
         CurRigBody.isKinematic = false;
     }
-    public void InitPeoPle()
+    public void InitPeople()
     {
-        RestIng = false;
-        this.RestModelEular = false;
+        Resetting = false;
+        this.ResetModelEuler = false;
         // Points for "End" are decremented by 10 each time the finish is crossed, so they must be
         // restored before every race.
         CollisionListDic["End"] = 100;
@@ -189,11 +189,11 @@ public class PeopleController : MonoBehaviour
         AddLineSpeed = 0;
         movetime = 0f;
         curwheelnub = 0;
-        resttween1.Kill();
-        resttween2.Kill();
-        resttween3.Kill();
-        RestIng = false;
-        RestModelEular = false;
+        resettween1.Kill();
+        resettween2.Kill();
+        resettween3.Kill();
+        Resetting = false;
+        ResetModelEuler = false;
         if (null != WheelSpeedPar)
         {
             WheelSpeedPar.gameObject.SetActive(false);
@@ -308,7 +308,7 @@ public class PeopleController : MonoBehaviour
         TargetCumulativeOffsetAngle = CarInfo.pianyisx;
     }
     GameObject LastObj = null;
-    public bool parswtich = false;
+    public bool parSwitch = false;
     private void OnCollisionExit(Collision collision)
     {
         var name = collision.transform.name;
@@ -346,11 +346,11 @@ public class PeopleController : MonoBehaviour
         // axis-aligned pose.
         if (name.Contains("In"))
         {
-            resttween1.Kill();
-            resttween2.Kill();
-            resttween3.Kill();
-            RestIng = false;
-            RestModelEular = false;
+            resettween1.Kill();
+            resettween2.Kill();
+            resettween3.Kill();
+            Resetting = false;
+            ResetModelEuler = false;
             StopAllCoroutines();
             transform.eulerAngles = new Vector3(0,CurTrueOrientation,0);
             this.CarModel.eulerAngles = new Vector3(0, CurTrueOrientation, 0);
@@ -413,7 +413,7 @@ public class PeopleController : MonoBehaviour
             {
                 if (!BeginIe)
                 {//处理用户快速点击
-                    StartCoroutine(RestInCurSwitch(() =>
+                    StartCoroutine(ResetInCurSwitch(() =>
                     {
                         SplitAndReset(name);
                     }));
@@ -431,7 +431,7 @@ public class PeopleController : MonoBehaviour
             SoundHelper.Self.PlaySound("endwin", 1, 1f);
             PlayEnding = true;
             UiEnding.Self.CurName.Add(Name);
-            if (!parswtich) {
+            if (!parSwitch) {
 
                 var par = (GameObject.Instantiate(Resources.Load("Particle/Prefabs/StarParticle")) as GameObject).GetComponent<ParticleSystem>();
                 par.transform.parent = collider.transform;
@@ -495,10 +495,10 @@ public class PeopleController : MonoBehaviour
         {
             // Orbits the camera 100°/s around the car for 2 s while pulling it 0.7 units/s toward
             // the car.
-            GameManager.Self.PeoPleCamTrans.RotateAround(transform.position, Vector3.up, Time.deltaTime * 100);
-            GameManager.Self.PeoPleCamTrans.LookAt(transform.position);
-            var dir = GameManager.Self.PeoPleCamTrans.forward;
-            GameManager.Self.PeoPleCamTrans.position += dir * Time.deltaTime * 0.7f;
+            GameManager.Self.PeopleCamTrans.RotateAround(transform.position, Vector3.up, Time.deltaTime * 100);
+            GameManager.Self.PeopleCamTrans.LookAt(transform.position);
+            var dir = GameManager.Self.PeopleCamTrans.forward;
+            GameManager.Self.PeopleCamTrans.position += dir * Time.deltaTime * 0.7f;
             time+=Time.deltaTime;
             yield return new WaitForSeconds(Time.deltaTime);
         }
@@ -528,7 +528,7 @@ public class PeopleController : MonoBehaviour
 
     bool BeginIe = false;
     bool OutLine = false;
-    public IEnumerator RestInCurSwitch(Action A)
+    public IEnumerator ResetInCurSwitch(Action A)
     {
         BeginIe = true;
         // Polls once per frame until the button is released, then runs the exit action.
@@ -543,8 +543,8 @@ public class PeopleController : MonoBehaviour
     public void UpdateCamRotate()
     {
         var camposi = transform.Find("PeoCameraPos");
-        GameManager.Self.PeoPleCamTrans.DOMove(camposi.position, Time.deltaTime);
-        GameManager.Self.PeoPleCamTrans.eulerAngles = camposi.eulerAngles;
+        GameManager.Self.PeopleCamTrans.DOMove(camposi.position, Time.deltaTime);
+        GameManager.Self.PeopleCamTrans.eulerAngles = camposi.eulerAngles;
     }
     private void UpdateLine()
     {
@@ -569,7 +569,7 @@ public class PeopleController : MonoBehaviour
         float offsetY = transform.position.y - LastPeoVct.y;
         float offsetZ = transform.position.z - LastPeoVct.z;
 
-        GameManager.Self.PeoPleCamTrans.position = new Vector3(GameManager.Self.PeoPleCamTrans.position.x + offsetX, GameManager.Self.PeoPleCamTrans.position.y + offsetY, GameManager.Self.PeoPleCamTrans.position.z + offsetZ);
+        GameManager.Self.PeopleCamTrans.position = new Vector3(GameManager.Self.PeopleCamTrans.position.x + offsetX, GameManager.Self.PeopleCamTrans.position.y + offsetY, GameManager.Self.PeopleCamTrans.position.z + offsetZ);
         LastPeoVct = transform.position;
     }
     float movetime = 0f;
@@ -688,7 +688,7 @@ public class PeopleController : MonoBehaviour
                 // steps, 100°.
                 if (CumulativeOffsetAngle <= TargetCumulativeOffsetAngle)
                 {
-                    RestModelEular = true;
+                    ResetModelEuler = true;
                     if (Round == 1)
                     {
                         CarModel.eulerAngles = new Vector3(CarModel.eulerAngles.x, CarModel.eulerAngles.y - RotationAngle, CarModel.eulerAngles.z);
@@ -766,9 +766,9 @@ public class PeopleController : MonoBehaviour
             }
             else if (BeginAround)
             {
-                if (!RestIng)
+                if (!Resetting)
                 {
-                    RestIng = true;
+                    Resetting = true;
                     int nub = 0;
                     // The first tween stops 10° short of the target heading in the direction of the
                     // last turn (right turns raise it), and the 0.15 s second tween finishes the
@@ -781,21 +781,21 @@ public class PeopleController : MonoBehaviour
                     {
                         nub = CurTrueOrientation + 10;
                     }
-                    resttween1 = transform.DORotate(new Vector3(0, nub, 0), this.RotatingAnimationTime - 0.15f).OnComplete(() =>
+                    resettween1 = transform.DORotate(new Vector3(0, nub, 0), this.RotatingAnimationTime - 0.15f).OnComplete(() =>
                     {
-                        resttween2 = transform.DORotate(new Vector3(0, CurTrueOrientation, 0), 0.15f).OnComplete(() =>
+                        resettween2 = transform.DORotate(new Vector3(0, CurTrueOrientation, 0), 0.15f).OnComplete(() =>
                         {
-                            // RestIng is cleared 0.1 s after the settle, so FixedUpdate does not
+                            // Resetting is cleared 0.1 s after the settle, so FixedUpdate does not
                             // start a second set of tweens meanwhile.
-                            StartCoroutine(RestSwtich());
+                            StartCoroutine(ResetSwitch());
                             BeginAround = false;
                         });
                     });
 
-                    if (RestModelEular)
+                    if (ResetModelEuler)
                     {
-                        RestModelEular = false;
-                       resttween3 = CarModel.transform.DORotate(new Vector3(0, nub, 0), this.RotatingAnimationTime - 0.15f).OnComplete(() =>
+                        ResetModelEuler = false;
+                       resettween3 = CarModel.transform.DORotate(new Vector3(0, nub, 0), this.RotatingAnimationTime - 0.15f).OnComplete(() =>
                           {
                               CarModel.DORotate(new Vector3(0, CurTrueOrientation, 0), 0.15f);
                           });
@@ -816,11 +816,11 @@ public class PeopleController : MonoBehaviour
         CameraFollow();
     }
 
-    Tween resttween1,resttween2,resttween3;
-    IEnumerator RestSwtich()
+    Tween resettween1,resettween2,resettween3;
+    IEnumerator ResetSwitch()
     {
         yield return new WaitForSeconds(0.1f);
-        RestIng = false;
+        Resetting = false;
     }
    
     

@@ -47,7 +47,7 @@ public class UiGameBegin : ItemBase
         coinroot = transform.Find("Coin_Root/Image");
         Bt_Begin =  ts.Find("Bt_Begin").GetComponent<Button>();
         Bt_ChangeCar =  ts.Find("Bt_Change").GetComponent<Button>();
-        Bt_Begin.onClick.AddListener(BeginCick);
+        Bt_Begin.onClick.AddListener(BeginClick);
         Bt_ChangeCar.onClick.AddListener(Bt_ClickChangeCar);
 
         CloneObj =  transform.Find("ScrollView/Viewport/Content/Item").gameObject;
@@ -117,7 +117,7 @@ public class UiGameBegin : ItemBase
         // not added twice.
         GameManager.Self.UpdateBuildEarn += GetEarn;
         GameManager.Self.UpdateBuffer += GetBuffer;
-        GameManager.Self.UpdateGlod += UpdateBuildAndCoin;
+        GameManager.Self.UpdateGold += UpdateBuildAndCoin;
         GameManager.Self.UpdateDoubleBuf += UpdateTime;
     }
 
@@ -399,7 +399,7 @@ public class UiGameBegin : ItemBase
     /// The load coroutine runs on SoundHelper, because this class is not a MonoBehaviour. Earlier
     /// coroutines there are stopped first.
     /// </summary>
-    public void BeginCick()
+    public void BeginClick()
     {
         ClickBegin = true;
         SoundHelper.Self.StopAllCoroutines();

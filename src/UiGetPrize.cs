@@ -9,7 +9,7 @@ public class UiGetPrize : ItemBase
 {
 	private static UiGetPrize self;
 
-    private Image Silder;
+    private Image Slider;
 
     private Button Bt_Get;
     private Button Bt_HasGet;
@@ -68,7 +68,7 @@ public class UiGetPrize : ItemBase
             }
         }
 
-        Silder = AniRoot.Find("SilderInfo").GetComponent<Image>();
+        Slider = AniRoot.Find("SilderInfo").GetComponent<Image>();
 
         Bt_Get = AniRoot.Find("Bt_Get").GetComponent<Button>();
         Bt_HasGet = AniRoot.Find("Bt_HaveGet").GetComponent<Button>();
@@ -135,11 +135,11 @@ public class UiGetPrize : ItemBase
         if (curday < 7)
         {
             float value = (curday-1) / 7.0f;
-            Silder.fillAmount = value;
+            Slider.fillAmount = value;
         }
         else
         {
-            Silder.fillAmount = 1;
+            Slider.fillAmount = 1;
         }
         // The claim button is offered only while the current day is later than the last claimed
         // day.

@@ -25,7 +25,7 @@ public class UiGuide:ItemBase
 
     private Button Bt_Begin;
     
-    private Button Bt_GameBeing;
+    private Button Bt_GameBegin;
 
     private Button Bt_Random;
 
@@ -80,13 +80,13 @@ public class UiGuide:ItemBase
         Bt_Begin = transform.Find("BeginRoot/Bt_Begin").GetComponent<Button>();
         Bt_Begin.onClick.AddListener(ClickBegin);
         Bt_Begin.gameObject.SetActive(false);
-        Bt_GameBeing = transform.Find("GameRoot/Bt_Ok").GetComponent<Button>();
-        Bt_GameBeing.onClick.AddListener(ClickGameBegin);
+        Bt_GameBegin = transform.Find("GameRoot/Bt_Ok").GetComponent<Button>();
+        Bt_GameBegin.onClick.AddListener(ClickGameBegin);
 
         TipText[0] = transform.Find("GameRoot/img0/Text").GetComponent<Text>();
         TipText[1] = transform.Find("GameRoot/img1/Text").GetComponent<Text>();
-        TipText[0].text = ConfigManager.ClinetLanguageConfig[10].key;
-        TipText[1].text = ConfigManager.ClinetLanguageConfig[9].key;
+        TipText[0].text = ConfigManager.ClientLanguageConfig[10].key;
+        TipText[1].text = ConfigManager.ClientLanguageConfig[9].key;
 
     }
 
@@ -101,7 +101,7 @@ public class UiGuide:ItemBase
     {
         PlayerPrefs.SetInt("Guide", 2);
         UiGame.Self.SetShow();
-        GameManager.Self.RestCamPos();
+        GameManager.Self.ResetCamPos();
         SoundHelper.Self.PlaySound("start", 2, 1);
         UiLoading.Self.Hide();
         Hide();
@@ -140,22 +140,22 @@ public class UiGuide:ItemBase
             // saved, and the flow moves to step 4.
             if (InputName.text.Length > 6)
             {
-                Lb_Text.text = ConfigManager.ClinetLanguageConfig[6].key;
+                Lb_Text.text = ConfigManager.ClientLanguageConfig[6].key;
             }
             else if (InputName.text == string.Empty)
             {
-                Lb_Text.text = ConfigManager.ClinetLanguageConfig[7].key;
+                Lb_Text.text = ConfigManager.ClientLanguageConfig[7].key;
             }
             else if (InputName.text == "1")
             {
-                Lb_Text.text = ConfigManager.ClinetLanguageConfig[8].key;
+                Lb_Text.text = ConfigManager.ClientLanguageConfig[8].key;
             }
             else
             {
                 bool hassensitive = false;
                 // Matching is case-sensitive substring matching, so any name containing a listed
                 // word is rejected.
-                foreach (KeyValuePair<string, MinganItem> item in ConfigManager.ClinetMinganConfig)
+                foreach (KeyValuePair<string, MinganItem> item in ConfigManager.ClientMinganConfig)
                 {
                     if (InputName.text.Contains(item.Key))
                     {
@@ -196,7 +196,7 @@ public class UiGuide:ItemBase
             // press.
             Ani.transform.position = Bt_Lock.transform.position;
             Bt_Change.gameObject.SetActive(false);
-            Lb_Text.text = ConfigManager.ClinetLanguageConfig[ 1].key.Replace("\\n", "\n");
+            Lb_Text.text = ConfigManager.ClientLanguageConfig[ 1].key.Replace("\\n", "\n");
         }
         else if (index == 1)
         {
@@ -207,7 +207,7 @@ public class UiGuide:ItemBase
             Bt_Ok.gameObject.SetActive(false);
             Bt_Change.gameObject.SetActive(false);
             InputName.gameObject.SetActive(false);
-            Lb_Text.text = ConfigManager.ClinetLanguageConfig[2].key;
+            Lb_Text.text = ConfigManager.ClientLanguageConfig[2].key;
         }
         else if (index == 2)
         {
@@ -219,7 +219,7 @@ public class UiGuide:ItemBase
             InputName.gameObject.SetActive(false);
             Ani.gameObject.SetActive(true);
             Ani.transform.position = Bt_Ok.transform.position;
-            Lb_Text.text = ConfigManager.ClinetLanguageConfig[3].key;
+            Lb_Text.text = ConfigManager.ClientLanguageConfig[3].key;
         }
         else if (index == 3)
         {
@@ -231,7 +231,7 @@ public class UiGuide:ItemBase
             Bt_Lock.gameObject.SetActive(false);
             Bt_Ok.gameObject.SetActive(true);
             Bt_Change.gameObject.SetActive(false);
-            Lb_Text.text = ConfigManager.ClinetLanguageConfig[ 4].key;
+            Lb_Text.text = ConfigManager.ClientLanguageConfig[ 4].key;
             // The name field is pre-filled with a random AI name, so the player can accept it
             // without typing.
             int x = Random.Range(0, ConfigManager.CurAiConfig.list.Count);
@@ -249,7 +249,7 @@ public class UiGuide:ItemBase
             Bt_Ok.gameObject.SetActive(false);
             Bt_Change.gameObject.SetActive(false);
             InputName.gameObject.SetActive(false);
-            Lb_Text.text = ConfigManager.ClinetLanguageConfig[5].key;
+            Lb_Text.text = ConfigManager.ClientLanguageConfig[5].key;
             Ani.gameObject.SetActive(true);
             Ani.transform.position = Bt_Begin.transform.position;
         }
@@ -258,7 +258,7 @@ public class UiGuide:ItemBase
             rootlist[0].gameObject.SetActive(false);
             rootlist[1].gameObject.SetActive(true);
             Ani.gameObject.SetActive(true);
-            Ani.transform.position = Bt_GameBeing.transform.position;
+            Ani.transform.position = Bt_GameBegin.transform.position;
         }
     }
     public void LockClick()
@@ -277,7 +277,7 @@ public class UiGuide:ItemBase
         ConfigManager.CurPlayerConfig.bufConfig.Add(Item.BufId, Item);
         // The player is given car 1 as the starter car before the start screen refreshes.
         ConfigManager.CurPlayerConfig.CarIndex = 1;
-        Lb_Text.text = ConfigManager.ClinetLanguageConfig[2].key;
+        Lb_Text.text = ConfigManager.ClientLanguageConfig[2].key;
         UiGameBegin.Self.SetShow();
         AutoIE.Self.StartIe();
         SetShow(1);

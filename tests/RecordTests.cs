@@ -9,7 +9,7 @@ public class RecordTests
     [Fact]
     public void BigIntCountsComparesAndShortens()
     {
-        ConfigManager.Initsuffconfig();
+        ConfigManager.InitSuffixConfig();
         BigInt a = new BigInt("123456789012345678901234567890");
         Assert.Equal("123456789012345678901234567891", (a + new BigInt(1)).SetToString());
         Assert.Equal("-3", (new BigInt(5) - new BigInt("8")).SetToString());
