@@ -43,27 +43,27 @@ public class ConfigManager
 
     public static void InitSuffixConfig()
     {
-        SuffixConfig aa = new SuffixConfig();
-        aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/unit"));
+        SuffixConfig config = new SuffixConfig();
+        config.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/unit"));
         SuffixTextConfig = new Dictionary<int, SuffixItem>();
-        for (int i = 0; i < aa.list.Length; ++i)
+        for (int i = 0; i < config.list.Length; ++i)
         {
             // Keys are 1-based positions in the file, not ids, so the first row is key 1.
-            SuffixTextConfig.Add(i + 1, aa.list[i]);
+            SuffixTextConfig.Add(i + 1, config.list[i]);
         }
     }
 
     public static void InitSponsorConfig()
     {
-        SponsorConfig aa = new SponsorConfig();
-        aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/sponsor"));
+        SponsorConfig config = new SponsorConfig();
+        config.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/sponsor"));
         ClientSponsorConfig = new Dictionary<int, SponsorItem>();
-        for (int i = 0; i < aa.list.Count; ++i)
+        for (int i = 0; i < config.list.Count; ++i)
         {
 
             // Dictionary.Add throws on a repeated id, so ids in the data must be unique. The other
             // id-keyed loaders follow the same rule.
-            ClientSponsorConfig.Add(aa.list[i].id, aa.list[i]);
+            ClientSponsorConfig.Add(config.list[i].id, config.list[i]);
 
         }
 
@@ -72,12 +72,12 @@ public class ConfigManager
     public static void InitLanguageConfig()
     {
         ClientLanguageConfig = new Dictionary<int, LanguageItem>();
-        LanguageConfig aa = new LanguageConfig();
-        aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/languageconfig"));
-        for (int i = 0; i < aa.list.Count; ++i)
+        LanguageConfig config = new LanguageConfig();
+        config.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/languageconfig"));
+        for (int i = 0; i < config.list.Count; ++i)
         {
 
-            ClientLanguageConfig.Add(aa.list[i].id, aa.list[i]);
+            ClientLanguageConfig.Add(config.list[i].id, config.list[i]);
 
         }
 
@@ -89,16 +89,16 @@ public class ConfigManager
     public static void InitMinganConfig()
     {
         ClientMinganConfig = new Dictionary<string, MinganItem>();
-        MinganConfig aa = new MinganConfig();
+        MinganConfig config = new MinganConfig();
 
-        aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/configmingan"));
-        for (int i = 0; i < aa.list.Count; ++i)
+        config.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/configmingan"));
+        for (int i = 0; i < config.list.Count; ++i)
         {
             // A repeated str keeps the first item and drops later ones, so a duplicate word in the
             // data does not throw.
-            if (!ClientMinganConfig.ContainsKey(aa.list[i].str))
+            if (!ClientMinganConfig.ContainsKey(config.list[i].str))
             {
-                ClientMinganConfig.Add(aa.list[i].str, aa.list[i]);
+                ClientMinganConfig.Add(config.list[i].str, config.list[i]);
             }
 
         }
@@ -123,14 +123,14 @@ public class ConfigManager
 
     public static void InitCurCarQuantitativeConfig()
     {
-        CarQuantitativeConfig aa = new CarQuantitativeConfig();
-        aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/carmodel"));
+        CarQuantitativeConfig config = new CarQuantitativeConfig();
+        config.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/carmodel"));
 
         CurCarQuantitativeConfig = new Dictionary<int, CarQuantitativeItem>();
-        for (int i = 0; i < aa.list.Count; ++i)
+        for (int i = 0; i < config.list.Count; ++i)
         {
 
-            CurCarQuantitativeConfig.Add(aa.list[i].id, aa.list[i]);
+            CurCarQuantitativeConfig.Add(config.list[i].id, config.list[i]);
 
         }
 
@@ -157,19 +157,19 @@ public class ConfigManager
             ResConfigIndex = 5;
         }
 
-        MainExcTextList aa = new MainExcTextList();
-        aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/mapres" + ResConfigIndex));
+        MainExcTextList config = new MainExcTextList();
+        config.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/mapres" + ResConfigIndex));
 
         ClientMainMapConfig = new Dictionary<int, MapItemConfig>();
-        for (int i = 0; i < aa.list.Count; ++i)
+        for (int i = 0; i < config.list.Count; ++i)
         {
             // Each row holds its map as a nested string that MapItemConfig parses. The row's id
             // and bgtype are then copied onto it.
-            MapItemConfig temp = new MapItemConfig();
-            temp.Unserialized(aa.list[i].mapstr);
-            temp.index = aa.list[i].id;
-            temp.bgtype = aa.list[i].bgtype;
-            ClientMainMapConfig.Add(temp.index, temp);
+            MapItemConfig map = new MapItemConfig();
+            map.Unserialized(config.list[i].mapstr);
+            map.index = config.list[i].id;
+            map.bgtype = config.list[i].bgtype;
+            ClientMainMapConfig.Add(map.index, map);
         }
 
 
@@ -194,15 +194,15 @@ public class ConfigManager
 
     public static BigInt GetOfflineReward(int time)
     {
-        BigInt dd = new BigInt();
+        BigInt reward = new BigInt();
 
-        foreach (var temp in ConfigManager.CurPlayerConfig.buildConfig)
+        foreach (var line in ConfigManager.CurPlayerConfig.buildConfig)
         {
             int sonlevel = 1;
             // The level defaults to 1 when no Sponsor_<id>_1 key has been saved.
-            if (PlayerPrefs.HasKey("Sponsor_" + temp.Value.id.ToString() + "_" + 1))
+            if (PlayerPrefs.HasKey("Sponsor_" + line.Value.id.ToString() + "_" + 1))
             {
-                sonlevel = PlayerPrefs.GetInt("Sponsor_" + temp.Value.id.ToString() + "_" + 1);
+                sonlevel = PlayerPrefs.GetInt("Sponsor_" + line.Value.id.ToString() + "_" + 1);
             }
             // If bufConfig has key 555, the level is doubled.
             if (ConfigManager.CurPlayerConfig.bufConfig.ContainsKey(555))
@@ -214,13 +214,13 @@ public class ConfigManager
 
             // Each unlocked line adds its rate, earn / cd * sonlevel, divided before multiplying.
             // For example, earn 100, cd 4, stored level 3 and buff 555 add 100 / 4 * 6 = 150.
-            dd = dd + new BigInt(temp.Value.earn) / temp.Value.cd * sonlevel;
+            reward = reward + new BigInt(line.Value.earn) / line.Value.cd * sonlevel;
         }
         // The summed rate is scaled by the offline time passed in, so a rate of 150 over 60
         // gives 9000.
-        dd = dd * time;
+        reward = reward * time;
 
-        return dd;
+        return reward;
 
 
 
@@ -229,17 +229,17 @@ public class ConfigManager
 
     public static BigInt GetCurCarOfflineReward(int carid, int time)
     {
-        BigInt dd = new BigInt();
+        BigInt reward = new BigInt();
 
-        foreach (var temp in ConfigManager.CurPlayerConfig.buildConfig)
+        foreach (var line in ConfigManager.CurPlayerConfig.buildConfig)
         {
             int sonlevel = 1;
             // Only the entry whose id equals carid counts, with its saved level and the doubling.
-            if (carid == temp.Value.id)
+            if (carid == line.Value.id)
             {
-                if (PlayerPrefs.HasKey("Sponsor_" + temp.Value.id.ToString() + "_" + 1))
+                if (PlayerPrefs.HasKey("Sponsor_" + line.Value.id.ToString() + "_" + 1))
                 {
-                    sonlevel = PlayerPrefs.GetInt("Sponsor_" + temp.Value.id.ToString() + "_" + 1);
+                    sonlevel = PlayerPrefs.GetInt("Sponsor_" + line.Value.id.ToString() + "_" + 1);
                 }
                 if (ConfigManager.CurPlayerConfig.bufConfig.ContainsKey(555))
                 {
@@ -248,12 +248,12 @@ public class ConfigManager
 
 
 
-                dd = dd + new BigInt(temp.Value.earn) / temp.Value.cd * sonlevel;
+                reward = reward + new BigInt(line.Value.earn) / line.Value.cd * sonlevel;
             }
         }
-        dd = dd * time;
+        reward = reward * time;
 
-        return dd;
+        return reward;
 
 
 
@@ -261,14 +261,14 @@ public class ConfigManager
 
     public static void InitCarConfig()
     {
-        CarConfig aa = new CarConfig();
-        aa.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/cars"));
+        CarConfig config = new CarConfig();
+        config.Unserialized(ToolManager.Self.GetResourcesText("MapConfig/cars"));
 
         ClientCarConfig = new Dictionary<int, CarItemConfig>();
-        for (int i = 0; i < aa.list.Length; ++i)
+        for (int i = 0; i < config.list.Length; ++i)
         {
 
-            ClientCarConfig.Add(aa.list[i].id, aa.list[i]);
+            ClientCarConfig.Add(config.list[i].id, config.list[i]);
 
         }
 
@@ -311,16 +311,16 @@ public class ConfigManager
     /// </summary>
     public static void UpdateCoin(BigInt CurAddNub,bool add = true) {
 
-        BigInt cc = CurPlayerConfig.Coin;
+        BigInt coin = CurPlayerConfig.Coin;
 
         if (add)
         {
-            cc = cc + CurAddNub;
+            coin = coin + CurAddNub;
         }
         else {
-            cc = cc - CurAddNub;
+            coin = coin - CurAddNub;
         }
-        CurPlayerConfig.Coin = cc;
+        CurPlayerConfig.Coin = coin;
 
         // Runs after the new balance is stored, so the display reads the updated coin value.
         GameManager.Self.UpdateGold();

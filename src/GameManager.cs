@@ -200,14 +200,14 @@ public class GameManager : MonoBehaviour
 		if (PlayerPrefs.HasKey("Guide"))
 		{
 			//保存存档
-			PlayerConfig temppcfig = new PlayerConfig();
+			PlayerConfig save = new PlayerConfig();
 			if (ConfigManager.CurPlayerConfig != null)
 			{
-				temppcfig = ConfigManager.CurPlayerConfig.Serialized();
+				save = ConfigManager.CurPlayerConfig.Serialized();
 				// Stamped at save time so the next launch can measure time away.
-				temppcfig.LeaveTime = ConfigManager.GetTimeStamp(true).ToString();
+				save.LeaveTime = ConfigManager.GetTimeStamp(true).ToString();
 
-				PlayerPrefs.SetString("PlayerConfig", temppcfig.Serialized().ToString());
+				PlayerPrefs.SetString("PlayerConfig", save.Serialized().ToString());
 			}
 		}
 	}

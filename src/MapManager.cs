@@ -322,46 +322,46 @@ public class MapManager : MonoBehaviour
         // Score restarts at zero for each load; every BuildItem created below adds to it.
         MainMapNub = 0;
         // Stays 0 if no entry in ClientCorresResList matches CaseIndex.
-        int Tempindex = 0;
+        int resid = 0;
         //文字去表找，找到对应的resIndex
         for (int i = 0; i < ConfigManager.ClientCorresResList.list.Length; i++)
         {
             if (ConfigManager.ClientCorresResList.list[i].id == CaseIndex)
             {
-                Tempindex = ConfigManager.ClientCorresResList.list[i].resid;
+                resid = ConfigManager.ClientCorresResList.list[i].resid;
                 break;
             }
         }
 
-        MapItemConfig Mytemp = null;
-        Dictionary<int, MapItemConfig> templist = new Dictionary<int, MapItemConfig>();
-        templist = ConfigManager.InitMainMapConfig(CaseIndex);
-        if (templist.ContainsKey(Tempindex) == true)
+        MapItemConfig map = null;
+        Dictionary<int, MapItemConfig> maps = new Dictionary<int, MapItemConfig>();
+        maps = ConfigManager.InitMainMapConfig(CaseIndex);
+        if (maps.ContainsKey(resid) == true)
         {
-            Mytemp = templist[Tempindex];
+            map = maps[resid];
         }
         else
         {
             // Fallback key; throws KeyNotFoundException if this key is also absent.
-            Mytemp = templist[ConfigManager.ResConfigIndex * 10];
+            map = maps[ConfigManager.ResConfigIndex * 10];
         }
 
-        if (Mytemp != null)
+        if (map != null)
         {
             //检查是否有障碍物，有的话先清除
             for (var index = 0; index < absList.Count; index++)
             {
-                GameObject TempBol = absList[index];
+                GameObject obstacle = absList[index];
                 // Destroy is deferred to the end of the frame, so the old objects still exist
                 // while the new ones are created below.
-                Destroy(TempBol);
+                Destroy(obstacle);
             }
 
             //检查是否清楚其他主干道
             for (var index = 0; index < CurBuildList.Count; index++)
             {
-                GameObject Tmepg = CurBuildList[index].CurTs.gameObject;
-                Destroy(Tmepg);
+                GameObject piece = CurBuildList[index].CurTs.gameObject;
+                Destroy(piece);
             }
 
 
@@ -378,29 +378,29 @@ public class MapManager : MonoBehaviour
 
 
             //障碍物部分
-            if (Mytemp.abslist != null)
+            if (map.abslist != null)
             {
-                for (int i = 0; i < Mytemp.abslist.Count; i++)
+                for (int i = 0; i < map.abslist.Count; i++)
                 {
                     var obj =
-                        Resources.Load(absNameList[Mytemp.abslist[i].ResIndex - 1]);
+                        Resources.Load(absNameList[map.abslist[i].ResIndex - 1]);
                     GameObject itemBuild = Instantiate(obj as GameObject);
 
 
                     absList.Add(itemBuild);
                     itemBuild.transform.SetParent(transform);
                     itemBuild.transform.localScale = Vector3.one;
-                    itemBuild.transform.position = new Vector3(Mytemp.abslist[i].PosX,
-                        Mytemp.abslist[i].PosY, Mytemp.abslist[i].PosZ);
-                    itemBuild.transform.eulerAngles = new Vector3(Mytemp.abslist[i].AngleX,
-                        Mytemp.abslist[i].AngleY, Mytemp.abslist[i].AngleZ);
+                    itemBuild.transform.position = new Vector3(map.abslist[i].PosX,
+                        map.abslist[i].PosY, map.abslist[i].PosZ);
+                    itemBuild.transform.eulerAngles = new Vector3(map.abslist[i].AngleX,
+                        map.abslist[i].AngleY, map.abslist[i].AngleZ);
                 }
             }
 
 
-            if (Mytemp.list != null)
+            if (map.list != null)
             {
-                for (int i = 0; i < Mytemp.list.Count; i++)
+                for (int i = 0; i < map.list.Count; i++)
                 {
                     object obj = null;
                     // The first piece always uses the start prefab, whatever its configured
@@ -411,7 +411,7 @@ public class MapManager : MonoBehaviour
                     }
                     else
                     {
-                        obj = Resources.Load(ResNameList[Mytemp.list[i].ResIndex]);
+                        obj = Resources.Load(ResNameList[map.list[i].ResIndex]);
                     }
 
                     GameObject itemBuild = Instantiate(obj as GameObject);
@@ -419,9 +419,9 @@ public class MapManager : MonoBehaviour
                     itemBuild.transform.localScale = Vector3.one;
                     // loadAll is true, so the pose comes from config and BuildItem does not move
                     // BeginPos itself.
-                    BuildItem item = new BuildItem(itemBuild.transform, Mytemp.list[i].ResIndex, true, Mytemp.list[i]);
+                    BuildItem item = new BuildItem(itemBuild.transform, map.list[i].ResIndex, true, map.list[i]);
                     CurBuildList.Add(item);
-                    if (i == Mytemp.list.Count - 1)
+                    if (i == map.list.Count - 1)
                     {
                         // The last loaded piece becomes the attachment point so pieces chained
                         // afterwards continue from the track's end.
@@ -430,12 +430,12 @@ public class MapManager : MonoBehaviour
                 }
             }
 
-            if (Mytemp.decoratelist != null)
+            if (map.decoratelist != null)
             {
-                for (int i = 0; i < Mytemp.decoratelist.Count; i++)
+                for (int i = 0; i < map.decoratelist.Count; i++)
                 {
                     var obj =
-                        Resources.Load("DecorateRes/Body" + Mytemp.decoratelist[i].ResIndex);
+                        Resources.Load("DecorateRes/Body" + map.decoratelist[i].ResIndex);
                     GameObject itemBuild = Instantiate(obj as GameObject);
 
 
@@ -443,16 +443,16 @@ public class MapManager : MonoBehaviour
                     itemBuild.transform.SetParent(transform);
                     itemBuild.transform.localScale = Vector3.one;
                     // Scenery height is fixed at -5.5 whatever PosY the config holds.
-                    itemBuild.transform.position = new Vector3(Mytemp.decoratelist[i].PosX,
-                        -5.5f, Mytemp.decoratelist[i].PosZ);
-                    itemBuild.transform.eulerAngles = new Vector3(Mytemp.decoratelist[i].AngleX,
-                        Mytemp.decoratelist[i].AngleY, Mytemp.decoratelist[i].AngleZ);
+                    itemBuild.transform.position = new Vector3(map.decoratelist[i].PosX,
+                        -5.5f, map.decoratelist[i].PosZ);
+                    itemBuild.transform.eulerAngles = new Vector3(map.decoratelist[i].AngleX,
+                        map.decoratelist[i].AngleY, map.decoratelist[i].AngleZ);
                 }
             }
 
             // Both textures are chosen by the level's bgtype; a missing resource yields null.
-            var linetex = Resources.Load<Texture>("MapTex/line" + Mytemp.bgtype);
-            var wheeltex = Resources.Load<Texture>("MapTex/wheel" + Mytemp.bgtype);
+            var linetex = Resources.Load<Texture>("MapTex/line" + map.bgtype);
+            var wheeltex = Resources.Load<Texture>("MapTex/wheel" + map.bgtype);
             for (var j = 0; j < CurBuildList.Count; j++)
             {
                 // Matching relies on clone names containing the prefab name, for example
@@ -461,12 +461,12 @@ public class MapManager : MonoBehaviour
                     CurBuildList[j].CurTs.name.Contains("Jump") ||
                     CurBuildList[j].CurTs.name.Contains("Ao"))
                 {
-                    var Tempr = CurBuildList[j].CurTs.gameObject.GetComponentsInChildren<MeshRenderer>();
-                    if (Tempr.Length > 0)
+                    var renderers = CurBuildList[j].CurTs.gameObject.GetComponentsInChildren<MeshRenderer>();
+                    if (renderers.Length > 0)
                     {
                         // Only the first renderer's first material is changed; reading materials
                         // creates per-instance copies.
-                        Tempr[0].materials[0].mainTexture = linetex;
+                        renderers[0].materials[0].mainTexture = linetex;
                     }
                 }
 
@@ -475,10 +475,10 @@ public class MapManager : MonoBehaviour
                 if (CurBuildList[j].CurTs.name.Contains("L#") ||
                     CurBuildList[j].CurTs.name.Contains("R#"))
                 {
-                    var Tempr = CurBuildList[j].CurTs.gameObject.GetComponentsInChildren<MeshRenderer>();
-                    if (Tempr.Length > 0)
+                    var renderers = CurBuildList[j].CurTs.gameObject.GetComponentsInChildren<MeshRenderer>();
+                    if (renderers.Length > 0)
                     {
-                        Tempr[0].materials[0].mainTexture = wheeltex;
+                        renderers[0].materials[0].mainTexture = wheeltex;
                     }
                 }
             }

@@ -528,7 +528,7 @@ public class PeopleController : MonoBehaviour
 
     bool BeginIe = false;
     bool OutLine = false;
-    public IEnumerator ResetInCurSwitch(Action A)
+    public IEnumerator ResetInCurSwitch(Action action)
     {
         BeginIe = true;
         // Polls once per frame until the button is released, then runs the exit action.
@@ -536,7 +536,7 @@ public class PeopleController : MonoBehaviour
         {
             yield return 1;
         }
-        A();
+        action();
         BeginIe = false;
 
     }

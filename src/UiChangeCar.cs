@@ -67,15 +67,15 @@ public class UiChangeCar : ItemBase
             UiList[i].Hide();
         }
         int index = 0;
-        foreach (var kcv in ConfigManager.CurPlayerConfig.CarList)
+        foreach (var car in ConfigManager.CurPlayerConfig.CarList)
         {
             if (index >= UiList.Count)
             {
-                GameObject tmp = GameObject.Instantiate(ItemObj);
-                tmp.transform.SetParent(ItemObj.transform.parent);
-                UiList.Add(new UiItem(tmp.transform));
+                GameObject clone = GameObject.Instantiate(ItemObj);
+                clone.transform.SetParent(ItemObj.transform.parent);
+                UiList.Add(new UiItem(clone.transform));
             }
-            UiList[index].SetShow(kcv.Key);
+            UiList[index].SetShow(car.Key);
             index++;
         }
     }

@@ -14,7 +14,7 @@ public class UiEndLose : ItemBase
     private Text LbCoin;
     private Button Bt_Get;
     private Button Bt_Double;
-    private BigInt GetBigInt;
+    private BigInt Payout;
 
     private Transform AniRoot;
     public UiEndLose(Transform ts)
@@ -51,11 +51,11 @@ public class UiEndLose : ItemBase
         {
             if (state)
             {
-                ConfigManager.UpdateCoin(GetBigInt*2, true);
+                ConfigManager.UpdateCoin(Payout*2, true);
                 UiGameBegin.Self.SetShow();
                 UiGame.Self.Hide();
                 GameManager.Self.SetNext(false);
-                UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, (GetBigInt*2).GetUnitText());
+                UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, (Payout*2).GetUnitText());
                 Hide();
             }
             else
@@ -67,37 +67,37 @@ public class UiEndLose : ItemBase
 
     private void ClickGet()
     {
-        ConfigManager.UpdateCoin(GetBigInt, true);
+        ConfigManager.UpdateCoin(Payout, true);
         UiGameBegin.Self.SetShow();
         UiGame.Self.Hide();
         GameManager.Self.SetNext(false);
-        UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, GetBigInt.GetUnitText());
+        UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, Payout.GetUnitText());
         int nub = 0;
-        Dictionary<int, UseCar> at = new Dictionary<int, UseCar>();
+        Dictionary<int, UseCar> cars = new Dictionary<int, UseCar>();
         foreach (var item in ConfigManager.CurPlayerConfig.CarList)
         {
-            at.Add(item.Key, item.Value);
+            cars.Add(item.Key, item.Value);
         }
         // Cars 23 to 26 are left out when counting owned cars for the random bonus car offer.
-        if (at.ContainsKey(23))
+        if (cars.ContainsKey(23))
         {
-            at.Remove(23);
+            cars.Remove(23);
         }
-        if (at.ContainsKey(24))
+        if (cars.ContainsKey(24))
         {
-            at.Remove(24);
+            cars.Remove(24);
         }
-        if (at.ContainsKey(25))
+        if (cars.ContainsKey(25))
         {
-            at.Remove(25);
+            cars.Remove(25);
         }
-        if (at.ContainsKey(26))
+        if (cars.ContainsKey(26))
         {
-            at.Remove(26);
+            cars.Remove(26);
         }
         // The offer needs more than one other car and a "ramcarnub" count below 2. Random.Range(0,
         // 3) with ints returns 0, 1 or 2, so it fires two times in three.
-        if (at.Count > 1 && PlayerPrefs.GetInt("ramcarnub") < 2)
+        if (cars.Count > 1 && PlayerPrefs.GetInt("ramcarnub") < 2)
         {
             nub = Random.Range(0, 3);
         }
@@ -129,8 +129,8 @@ public class UiEndLose : ItemBase
             return;
         }
         // Reward is a tenth of the offline reward for the coins picked up this round.
-        GetBigInt = ConfigManager.GetOfflineReward(PeopleController.Self.CoinNub)/10;
-        LbCoin.text = GetBigInt.GetUnitText();
+        Payout = ConfigManager.GetOfflineReward(PeopleController.Self.CoinNub)/10;
+        LbCoin.text = Payout.GetUnitText();
         AiManager.Self.StopAiRun();
         PeopleController.Self.StopGame();
         Show();

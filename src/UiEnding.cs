@@ -21,7 +21,7 @@ public class UiEnding : ItemBase
     private RankItem[] rankItems = new RankItem[6];
     private int ownindex = 1;
     public List<string> CurName = new List<string>();
-    public BigInt GetBigInt;
+    public BigInt Payout;
 
     private Transform AniRoot;
     public UiEnding(Transform ts)
@@ -70,35 +70,35 @@ public class UiEnding : ItemBase
                     // Ad success and failure report the same event with a last-but-one argument of
                     // 1 or 2.
                     SdkManager.Self.DotCallAndroid(4, 1, 1, 9);
-                    ConfigManager.UpdateCoin(GetBigInt * 2, true);
+                    ConfigManager.UpdateCoin(Payout * 2, true);
                     // Unlike the loss screen, the animation here shows the doubled amount.
-                    UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, (GetBigInt * 2).GetUnitText());
+                    UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, (Payout * 2).GetUnitText());
                     GameManager.Self.SetNext(true);
                     UiGameBegin.Self.SetShow();
                     UiGame.Self.Hide();
                     int nub = 0;
-                    Dictionary<int, UseCar> at = new Dictionary<int, UseCar>();
+                    Dictionary<int, UseCar> cars = new Dictionary<int, UseCar>();
                     foreach (var item in ConfigManager.CurPlayerConfig.CarList)
                     {
-                        at.Add(item.Key, item.Value);
+                        cars.Add(item.Key, item.Value);
                     }
-                    if (at.ContainsKey(23))
+                    if (cars.ContainsKey(23))
                     {
-                        at.Remove(23);
+                        cars.Remove(23);
                     }
-                    if (at.ContainsKey(24))
+                    if (cars.ContainsKey(24))
                     {
-                        at.Remove(24);
+                        cars.Remove(24);
                     }
-                    if (at.ContainsKey(25))
+                    if (cars.ContainsKey(25))
                     {
-                        at.Remove(25);
+                        cars.Remove(25);
                     }
-                    if (at.ContainsKey(26))
+                    if (cars.ContainsKey(26))
                     {
-                        at.Remove(26);
+                        cars.Remove(26);
                     }
-                    if (at.Count > 1 && PlayerPrefs.GetInt("ramcarnub") < 2)
+                    if (cars.Count > 1 && PlayerPrefs.GetInt("ramcarnub") < 2)
                     {
                         nub = Random.Range(0, 3);
                     }
@@ -141,32 +141,32 @@ public class UiEnding : ItemBase
         // Shown before the rows are filled, so the scale-in animation starts while the content is
         // updated.
         Show();
-        List<PeoItem> pt = new List<PeoItem>();
-        pt.Add(new PeoItem(PeopleController.Self.Name, PeopleController.Self.CurNub));
+        List<PeoItem> racers = new List<PeoItem>();
+        racers.Add(new PeoItem(PeopleController.Self.Name, PeopleController.Self.CurNub));
         // The player's row pays for the coins picked up, as each AI car's row does.
-        pt[0].coinnub = PeopleController.Self.CoinNub;
+        racers[0].coinnub = PeopleController.Self.CoinNub;
         for (int i = 0; i < AiManager.Self.AiCarList.Count; i++)
         {
-            pt.Add(new PeoItem(AiManager.Self.AiCarList[i].AiName, AiManager.Self.AiCarList[i].CurNub));
-            pt[pt.Count - 1].coinnub = AiManager.Self.AiCarList[i].CoinNub;
+            racers.Add(new PeoItem(AiManager.Self.AiCarList[i].AiName, AiManager.Self.AiCarList[i].CurNub));
+            racers[racers.Count - 1].coinnub = AiManager.Self.AiCarList[i].CoinNub;
         }
         // Sorted by nub, highest first, so index 0 takes rank 1. The sort is unstable, so ties can
         // come out in any order.
-        pt.Sort((PeoItem st1, PeoItem st2) => { return (st2.nub.CompareTo(st1.nub)); });
+        racers.Sort((PeoItem st1, PeoItem st2) => { return (st2.nub.CompareTo(st1.nub)); });
         for (int i = 0; i < rankItems.Length; i++)
         {
             // Every row is reset first so rows left over from a larger earlier race disappear.
             rankItems[i].Hide();
         }
-        for (int i = 0; i < pt.Count; i++)
+        for (int i = 0; i < racers.Count; i++)
         {
-            rankItems[i].SetShow(pt[i], i + 1);
+            rankItems[i].SetShow(racers[i], i + 1);
         }
         // With six racers only five rows stay visible. If the player is sixth, the fifth row is
         // hidden so the player stays on screen; otherwise the sixth row is hidden.
-        if (pt.Count > 5)
+        if (racers.Count > 5)
         {
-            if (pt[5].name == PeopleController.Self.Name)
+            if (racers[5].name == PeopleController.Self.Name)
             {
                 rankItems[4].Hide();
             }
@@ -175,8 +175,8 @@ public class UiEnding : ItemBase
                 rankItems[5].Hide();
             }
         }
-        // Filled after the rows, because RankItem.SetShow writes GetBigInt for the player's row.
-        Lb_CoinNub.text = GetBigInt.GetUnitText();
+        // Filled after the rows, because RankItem.SetShow writes Payout for the player's row.
+        Lb_CoinNub.text = Payout.GetUnitText();
         GameManager.Self.StopAllCoroutines();
     }
 
@@ -212,35 +212,35 @@ public class UiEnding : ItemBase
             SdkManager.Self.DotCallAndroid(4, 1, 1, 10);
             SdkManager.Self.PlayInteractionAd();
         }
-        ConfigManager.UpdateCoin(GetBigInt, true);
+        ConfigManager.UpdateCoin(Payout, true);
         // The level moves on before the menu is shown, so the menu names the next level.
         GameManager.Self.SetNext(true);
         UiGameBegin.Self.SetShow();
         UiGame.Self.Hide();
-        UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, GetBigInt.GetUnitText());
+        UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, Payout.GetUnitText());
         int nub1 = 0;
-        Dictionary<int, UseCar> at = new Dictionary<int, UseCar>();
+        Dictionary<int, UseCar> cars = new Dictionary<int, UseCar>();
         foreach (var item in ConfigManager.CurPlayerConfig.CarList)
         {
-            at.Add(item.Key, item.Value);
+            cars.Add(item.Key, item.Value);
         }
-        if (at.ContainsKey(23))
+        if (cars.ContainsKey(23))
         {
-            at.Remove(23);
+            cars.Remove(23);
         }
-        if (at.ContainsKey(24))
+        if (cars.ContainsKey(24))
         {
-            at.Remove(24);
+            cars.Remove(24);
         }
-        if (at.ContainsKey(25))
+        if (cars.ContainsKey(25))
         {
-            at.Remove(25);
+            cars.Remove(25);
         }
-        if (at.ContainsKey(26))
+        if (cars.ContainsKey(26))
         {
-            at.Remove(26);
+            cars.Remove(26);
         }
-        if (at.Count > 1 && PlayerPrefs.GetInt("ramcarnub") < 2)
+        if (cars.Count > 1 && PlayerPrefs.GetInt("ramcarnub") < 2)
         {
             nub1 = Random.Range(0, 3);
         }
@@ -277,23 +277,23 @@ public class UiEnding : ItemBase
         /// Payout is a rank bonus (50 for first, 30 for second, 10 otherwise) plus a tenth of the
         /// offline reward for the coins picked up, each run through GetOfflineReward.
         /// </summary>
-        public void SetShow(PeoItem peoItem, int nub)
+        public void SetShow(PeoItem peoItem, int rank)
         {
-            int r = 10;
-            if (nub == 1)
+            int bonus = 10;
+            if (rank == 1)
             {
-                r = 50;
+                bonus = 50;
             }
-            else if (nub == 2)
+            else if (rank == 2)
             {
-                r = 30;
+                bonus = 30;
             }
 
             // Rows are matched to the player by name, so an AI car with the same name would also
             // be styled as the player's row.
             if (peoItem.name.Equals(PeopleController.Self.Name))
             {
-                UiEnding.self.ownindex = nub;
+                UiEnding.self.ownindex = rank;
                 Obj_Own.SetActive(true);
                 Bg_Own.SetActive(true);
                 Lb_Name.color = new Color(0,0,0);
@@ -317,12 +317,12 @@ public class UiEnding : ItemBase
             }
 
             Lb_Name.text = peoItem.name;
-            BigInt g = ConfigManager.GetOfflineReward(r) + ConfigManager.GetOfflineReward(peoItem.coinnub) / 10;
-            Lb_Coin.text = g.GetUnitText();
+            BigInt payout = ConfigManager.GetOfflineReward(bonus) + ConfigManager.GetOfflineReward(peoItem.coinnub) / 10;
+            Lb_Coin.text = payout.GetUnitText();
             if (peoItem.name.Equals(PeopleController.Self.Name))
             {
                 // The player's row amount becomes the screen's payout for both Get and Double.
-                UiEnding.self.GetBigInt = g;
+                UiEnding.self.Payout = payout;
             }
             Show();
         }

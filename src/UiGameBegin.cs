@@ -99,16 +99,16 @@ public class UiGameBegin : ItemBase
             GameObject g;
             if (i == 0)
             {
-                PlantItem tsy = new PlantItem(CloneObj.transform);
-                PlantItemList.Add(i + 1, tsy);
+                PlantItem line = new PlantItem(CloneObj.transform);
+                PlantItemList.Add(i + 1, line);
             }
             else
             {
                 g = GameObject.Instantiate(CloneObj);
                 g.transform.SetParent(CloneObj.transform.parent);
 
-                PlantItem tsy = new PlantItem(g.transform);
-                PlantItemList.Add(i + 1, tsy);
+                PlantItem line = new PlantItem(g.transform);
+                PlantItemList.Add(i + 1, line);
             }
 
             PlantItemList[i + 1].Father.name = (i + 1).ToString();
@@ -196,9 +196,9 @@ public class UiGameBegin : ItemBase
 
     public void SetCarRamIcon()
     {
-        foreach (var VARIABLE in PlantItemList)
+        foreach (var line in PlantItemList)
         {
-            VARIABLE.Value.SetCarUpIcon();
+            line.Value.SetCarUpIcon();
         }
     }
 
@@ -212,7 +212,7 @@ public class UiGameBegin : ItemBase
         {
             return;
         }
-        List<int> lockIndex = new List<int>();
+        List<int> ownedCars = new List<int>();
 
         int id1 = -1;
         int id2 = -1;
@@ -225,37 +225,37 @@ public class UiGameBegin : ItemBase
         {
             id2 = ConfigManager.CurPlayerConfig.bufConfig[445].BuildId;
         }
-        foreach (var VARIABLE in ConfigManager.CurPlayerConfig.CarList)
+        foreach (var car in ConfigManager.CurPlayerConfig.CarList)
         {
-            if (VARIABLE.Value.CarIndex != id1 && VARIABLE.Value.CarIndex != id2 &&
-            VARIABLE.Value.CarIndex != 23 && VARIABLE.Value.CarIndex != 24 && VARIABLE.Value.CarIndex != 25 && VARIABLE.Value.CarIndex != 26)
+            if (car.Value.CarIndex != id1 && car.Value.CarIndex != id2 &&
+            car.Value.CarIndex != 23 && car.Value.CarIndex != 24 && car.Value.CarIndex != 25 && car.Value.CarIndex != 26)
             {
-                lockIndex.Add(VARIABLE.Value.CarIndex);
+                ownedCars.Add(car.Value.CarIndex);
             }
         }
 
         int randcarindex = -1;
-        if (lockIndex.Count != 0)
+        if (ownedCars.Count != 0)
         {
-            int index = UnityEngine.Random.Range(0, lockIndex.Count);
-            randcarindex = lockIndex[index];
+            int index = UnityEngine.Random.Range(0, ownedCars.Count);
+            randcarindex = ownedCars[index];
         }
 
-        List<ramcaritem> temp = new List<ramcaritem>();
+        List<ramcaritem> events = new List<ramcaritem>();
         if (randcarindex != -1)
         {
-            foreach (var VARIABLE in ConfigManager.RamcarConfig)
+            foreach (var item in ConfigManager.RamcarConfig)
             {
-                if (VARIABLE.Value.carid == randcarindex)
+                if (item.Value.carid == randcarindex)
                 {
-                    temp.Add(VARIABLE.Value);
+                    events.Add(item.Value);
                 }
             }
-            // temp must be non-empty, or indexing it fails. It needs at least one RamcarConfig
+            // events must be non-empty, or indexing it fails. It needs at least one RamcarConfig
             // entry for the chosen car.
-            int randcontent= UnityEngine.Random.Range(0, temp.Count);
+            int randcontent= UnityEngine.Random.Range(0, events.Count);
             Debug.Log(randcontent);
-            UiRandomCar.Self.SetShow(temp[randcontent],type);
+            UiRandomCar.Self.SetShow(events[randcontent],type);
         }
         else
         {
@@ -315,7 +315,7 @@ public class UiGameBegin : ItemBase
                     else
                     {
                         // First ad grant: a fresh key-555 entry with one hour (3600 seconds) of
-                        // doubled income. CurBigInt doubles payouts while this key exists.
+                        // doubled income. CurEarn doubles payouts while this key exists.
                         ConfigManager.CurPlayerConfig.bufConfig.Add(555, new BufItem(555, 999, 3600, 0, 3, 2));
                     }
                 }
@@ -375,9 +375,9 @@ public class UiGameBegin : ItemBase
         PlantItemList[BuildIndex].SetSliderCar(UseTime, NeedTime);
         if (BuildIndex == 1)
         {
-            foreach (var VARIABLE in PlantItemList)
+            foreach (var line in PlantItemList)
             {
-                VARIABLE.Value.SetLine();
+                line.Value.SetLine();
 
             }
         }
@@ -436,22 +436,22 @@ public class UiGameBegin : ItemBase
         }
         GameManager.Self.Bg.SetActive(false);
         SoundHelper.Self.PlaySound("inmenu", 1, 1f);
-        foreach (var VARIABLE in PlantItemList)
+        foreach (var line in PlantItemList)
         {
-            VARIABLE.Value.SetInit();
+            line.Value.SetInit();
         }
         foreach (KeyValuePair<int, CarQuantitativeItem> p in ConfigManager.CurCarQuantitativeConfig)
         {
-            CarQuantitativeItem dd = p.Value;
+            CarQuantitativeItem line = p.Value;
             if (ConfigManager.CurPlayerConfig.buildConfig.ContainsKey(p.Key))
             {
                 // Lines that are already unlocked use the saved player entry, so their lv and
                 // price reflect past upgrades.
-                PlantItemList[dd.id].SetShow(ConfigManager.CurPlayerConfig.buildConfig[p.Key],false);
+                PlantItemList[line.id].SetShow(ConfigManager.CurPlayerConfig.buildConfig[p.Key],false);
             }
             else
             {
-                PlantItemList[dd.id].SetShow(dd, true);
+                PlantItemList[line.id].SetShow(line, true);
             }
         }
         // A SoundSwtich value of 0 (also the default when unset) means sound on. A value of 1
@@ -571,9 +571,9 @@ public class UiGameBegin : ItemBase
         {
             if (!PlayerPrefs.HasKey("Sponsor" + p.Value.id))
             {
-                BigInt temp = new BigInt(p.Value.cost);
+                BigInt cost = new BigInt(p.Value.cost);
                 BigInt coin = ConfigManager.CurPlayerConfig.Coin;
-                if (coin >= temp)
+                if (coin >= cost)
                 {
                     isred = true;
                     redimg[2].gameObject.SetActive(true);
@@ -725,11 +725,11 @@ public class UiGameBegin : ItemBase
         private void ClickEarnDown()
         {
             ramcaritem useitem = null;
-            foreach (var VARIABLE in ConfigManager.RamcarConfig)
+            foreach (var item in ConfigManager.RamcarConfig)
             {
-                if (VARIABLE.Value.carid == CurCarQuantitativeItem.id && VARIABLE.Value.type == 2)
+                if (item.Value.carid == CurCarQuantitativeItem.id && item.Value.type == 2)
                 {
-                    useitem = VARIABLE.Value;
+                    useitem = item.Value;
                 }
             }
             UiRandomCar.Self.SetShow(useitem,3);
@@ -738,11 +738,11 @@ public class UiGameBegin : ItemBase
         private void ClickEarnUp()
         {
             ramcaritem useitem = null;
-            foreach (var VARIABLE in ConfigManager.RamcarConfig)
+            foreach (var item in ConfigManager.RamcarConfig)
             {
-                if (VARIABLE.Value.carid == CurCarQuantitativeItem.id && VARIABLE.Value.type == 1)
+                if (item.Value.carid == CurCarQuantitativeItem.id && item.Value.type == 1)
                 {
-                    useitem = VARIABLE.Value;
+                    useitem = item.Value;
                 }
             }
             UiRandomCar.Self.SetShow(useitem,3);
@@ -771,13 +771,13 @@ public class UiGameBegin : ItemBase
             SdkManager.Self.DotCallAndroid(2, CurCarQuantitativeItem.id,CurCarQuantitativeItem.lv,3);
             if (CurCarQuantitativeItem.id == 1)
             {
-                BigInt temp1 = new BigInt(CurCarQuantitativeItem.earn);
-                BigInt temp2 = new BigInt(ConfigManager.CurPlayerConfig.buildConfig[CurCarQuantitativeItem.id].earn_up);
+                BigInt earn = new BigInt(CurCarQuantitativeItem.earn);
+                BigInt earnup = new BigInt(ConfigManager.CurPlayerConfig.buildConfig[CurCarQuantitativeItem.id].earn_up);
                 // Only line 1 compounds earn on upgrade: earn times earn_up percent. The other
-                // lines scale through lv in CurBigInt.
-                ConfigManager.CurPlayerConfig.buildConfig[CurCarQuantitativeItem.id].earn = ((temp1 * temp2 / 100)).SetToString();
-                Debug.Log(temp1.SetToString());
-                Debug.Log(temp2.SetToString());
+                // lines scale through lv in CurEarn.
+                ConfigManager.CurPlayerConfig.buildConfig[CurCarQuantitativeItem.id].earn = ((earn * earnup / 100)).SetToString();
+                Debug.Log(earn.SetToString());
+                Debug.Log(earnup.SetToString());
                 Debug.Log(ConfigManager.CurPlayerConfig.buildConfig[CurCarQuantitativeItem.id].earn);
             }
             Debug.Log(CurCarQuantitativeItem.price);
@@ -799,16 +799,16 @@ public class UiGameBegin : ItemBase
             // locked lines.
             ConfigManager.CurPlayerConfig.buildConfig.Add(CurCarQuantitativeItem.id, CurCarQuantitativeItem);
 
-            BufItem tsy = new BufItem();
+            BufItem timer = new BufItem();
             // A line's timer id is the line's id, as UiGuide.LockClick gives line 1 timer 1, so it
             // never meets the id of another line or of a boost.
-            tsy.BufId = CurCarQuantitativeItem.id;
-            tsy.BuildId = CurCarQuantitativeItem.id;
-            tsy.NeedTime = CurCarQuantitativeItem.cd;
-            tsy.UseTime = 0;
-            tsy.Multiple = 1;
-            tsy.Type = 1;
-            ConfigManager.CurPlayerConfig.bufConfig.Add(tsy.BufId, tsy);
+            timer.BufId = CurCarQuantitativeItem.id;
+            timer.BuildId = CurCarQuantitativeItem.id;
+            timer.NeedTime = CurCarQuantitativeItem.cd;
+            timer.UseTime = 0;
+            timer.Multiple = 1;
+            timer.Type = 1;
+            ConfigManager.CurPlayerConfig.bufConfig.Add(timer.BufId, timer);
             SdkManager.Self.DotCallAndroid(2, CurCarQuantitativeItem.id, 1,3);
             if (SdkManager.Self.isneedplaymv)
             {
@@ -878,7 +878,7 @@ public class UiGameBegin : ItemBase
                 return;
             }
             playcoinani = true;
-            EarnText.text = CurBigInt().GetUnitText();
+            EarnText.text = CurEarn().GetUnitText();
             EarnImg.color = new Color(EarnImg.color.r,EarnImg.color.g,EarnImg.color.b,1);
             EarnText.color = new Color(EarnText.color.r, EarnText.color.g, EarnText.color.b, 1);
             EarnImg.transform.localScale = Vector3.zero;
@@ -1056,7 +1056,7 @@ public class UiGameBegin : ItemBase
 
         public void GetEarn()
         {
-            BigInt earn = CurBigInt();
+            BigInt earn = CurEarn();
             if (ConfigManager.CurPlayerConfig.bufConfig.ContainsKey(444) &&
                 ConfigManager.CurPlayerConfig.bufConfig[444].BuildId == CurCarQuantitativeItem.id)
             {
@@ -1081,36 +1081,36 @@ public class UiGameBegin : ItemBase
         /// Payout per cycle before the 444/445/9999 buffs. The sponsor multiplier defaults to 1 and
         /// is doubled while key 555 exists.
         /// </summary>
-        public BigInt CurBigInt()
+        public BigInt CurEarn()
         {
-            int temp1 = 1;
+            int sonlevel = 1;
             if (PlayerPrefs.HasKey("Sponsor_" + CurCarQuantitativeItem.id + "_" + 1))
             {
 
-                temp1 = PlayerPrefs.GetInt("Sponsor_" + CurCarQuantitativeItem.id + "_" + 1);
+                sonlevel = PlayerPrefs.GetInt("Sponsor_" + CurCarQuantitativeItem.id + "_" + 1);
             }
 
             if (ConfigManager.CurPlayerConfig.bufConfig.ContainsKey(555))
             {
-                temp1 *= 2;
+                sonlevel *= 2;
             }
 
             BigInt result = null;
 
-            BigInt temp = new BigInt(CurCarQuantitativeItem.earn);
+            BigInt earn = new BigInt(CurCarQuantitativeItem.earn);
             BigInt A=new BigInt(0);
             if (CurCarQuantitativeItem.id == 1)
             {
                 // Line 1 stores its scaled earn directly, because ClickUpGrade rewrites it on each
                 // level. The other lines grow linearly with lv instead: earn 10, lv 3, multiple 2,
                 // factor 1 gives (10+30)*2 = 80.
-                A = temp * CurCarQuantitativeItem.multiple * temp1;
+                A = earn * CurCarQuantitativeItem.multiple * sonlevel;
 
                 result = (A);
             }
             else
             {
-                A = (temp + temp * CurCarQuantitativeItem.lv) * CurCarQuantitativeItem.multiple * temp1;
+                A = (earn + earn * CurCarQuantitativeItem.lv) * CurCarQuantitativeItem.multiple * sonlevel;
                 result = ( A);
             }
             
@@ -1150,16 +1150,16 @@ public class UiGameBegin : ItemBase
         {
             CarImage.sprite = Resources.Load<Sprite>("Car2dTex/" + CurCarQuantitativeItem.pic0);
             Lb_CaseType.text = "通关第" + CurCarQuantitativeItem.unlocklv + "关";
-            BigInt temp1 = new BigInt(CurCarQuantitativeItem.unlock);
-            BigInt temp2 = ConfigManager.CurPlayerConfig.Coin;
-            Lb_UnlockPrice.text = temp1.GetUnitText();
-            Lb_GetLockPrice.text = temp1.GetUnitText();
+            BigInt unlockprice = new BigInt(CurCarQuantitativeItem.unlock);
+            BigInt coin = ConfigManager.CurPlayerConfig.Coin;
+            Lb_UnlockPrice.text = unlockprice.GetUnitText();
+            Lb_GetLockPrice.text = unlockprice.GetUnitText();
 
             RootUpgrade.gameObject.SetActive(false);
             RootUnLock.gameObject.SetActive(true);
             // Unlocking needs both enough coins and a reached level: CaseIndex of at least
             // unlocklv. UpdateItemBt checks the same.
-            if (temp2 >= temp1 && ConfigManager.CurPlayerConfig.CaseIndex >= CurCarQuantitativeItem.unlocklv)
+            if (coin >= unlockprice && ConfigManager.CurPlayerConfig.CaseIndex >= CurCarQuantitativeItem.unlocklv)
             {
                 Bt_Getlock.gameObject.SetActive(true);
                 Bt_Unlock.gameObject.SetActive(false);
@@ -1200,7 +1200,7 @@ public class UiGameBegin : ItemBase
                 Bt_UpGrade.gameObject.SetActive(false);
                 Bt_UnUpgrade.gameObject.SetActive(true);
             }
-            LbEarn.text = CurBigInt().GetUnitText();
+            LbEarn.text = CurEarn().GetUnitText();
             ImgEarnUp.gameObject.SetActive(false);
             ImgEarnDown.gameObject.SetActive(false);
             if (ConfigManager.CurPlayerConfig.bufConfig.ContainsKey(444))

@@ -45,10 +45,10 @@ public class UiGetCar : ItemBase
         Bt_Ok.onClick.AddListener(ClickOk);
         // Twelve frames are loaded once, from Fireworks/fireworks0 to fireworks11, and each one
         // plays for 0.1 s, so a burst lasts about 1.2 s.
-        fireras = new Sprite[12]; 
-        for (int i = 0; i < fireras.Length; i++)
+        fireSprites = new Sprite[12]; 
+        for (int i = 0; i < fireSprites.Length; i++)
         {
-            fireras[i] = Resources.Load<Sprite>("Fireworks/fireworks"+i);
+            fireSprites[i] = Resources.Load<Sprite>("Fireworks/fireworks"+i);
         }
 
         // FireImg is already allocated by its field initializer, which runs before this
@@ -108,17 +108,17 @@ public class UiGetCar : ItemBase
         GameManager.Self.StartCoroutine(FireAni());
     }
     
-    Sprite[] fireras;
+    Sprite[] fireSprites;
     Image[] FireImg = new Image[2];
 
     private IEnumerator FireAni()
     {
         FireImg[0].gameObject.SetActive(true);
         FireImg[1].gameObject.SetActive(true);
-        for (int i = 0; i < fireras.Length; i++)
+        for (int i = 0; i < fireSprites.Length; i++)
         {
-            FireImg[0].sprite = fireras[i];
-            FireImg[1].sprite = fireras[i];
+            FireImg[0].sprite = fireSprites[i];
+            FireImg[1].sprite = fireSprites[i];
             yield return new WaitForSeconds(0.1f);
         }
         FireImg[0].gameObject.SetActive(false);

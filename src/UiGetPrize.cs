@@ -16,7 +16,7 @@ public class UiGetPrize : ItemBase
 
     private Button Bt_Close;
 
-    private System.Action A;
+    private System.Action Callback;
 
     private Transform AniRoot;
 
@@ -190,7 +190,7 @@ public class UiGetPrize : ItemBase
         Show();
         Set();
         // The callback is stored after Show and Set. A later call without an action clears it.
-        A = action;
+        Callback = action;
 
         for (int i = 0; i < Cars.Length; i++)
         {
@@ -213,9 +213,9 @@ public class UiGetPrize : ItemBase
         UiGameBegin.Self.SetRed();
         SdkManager.Self.RemoveBannerAd();
         // The callback runs as soon as hiding starts, not when the shrink animation ends.
-        if (A != null)
+        if (Callback != null)
         {
-            A.Invoke();
+            Callback.Invoke();
         }
         AniRoot.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InCubic).OnComplete(() =>
         {

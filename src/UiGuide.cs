@@ -92,10 +92,10 @@ public class UiGuide:ItemBase
 
     private void ClickRandom()
     {
-        // Suggests a random AI name. Random.Range with int arguments excludes the maximum, so x is
-        // always a valid list index. An empty list would fail here.
-        int x = Random.Range(0, ConfigManager.CurAiConfig.list.Count);
-        InputName.text = ConfigManager.CurAiConfig.list[x].name;
+        // Suggests a random AI name. Random.Range with int arguments excludes the maximum, so the
+        // index is always valid. An empty list would fail here.
+        int nameindex = Random.Range(0, ConfigManager.CurAiConfig.list.Count);
+        InputName.text = ConfigManager.CurAiConfig.list[nameindex].name;
     }
     private void ClickGameBegin()
     {
@@ -234,8 +234,8 @@ public class UiGuide:ItemBase
             Lb_Text.text = ConfigManager.ClientLanguageConfig[ 4].key;
             // The name field is pre-filled with a random AI name, so the player can accept it
             // without typing.
-            int x = Random.Range(0, ConfigManager.CurAiConfig.list.Count);
-            InputName.text = ConfigManager.CurAiConfig.list[x].name;
+            int nameindex = Random.Range(0, ConfigManager.CurAiConfig.list.Count);
+            InputName.text = ConfigManager.CurAiConfig.list[nameindex].name;
             InputName.gameObject.SetActive(true);
             Ani.gameObject.SetActive(true);
             Ani.transform.position = Bt_Ok.transform.position;
@@ -265,16 +265,16 @@ public class UiGuide:ItemBase
     {
         // This edits the shared config entry in place. It resets the entry's level to 0 and stores
         // the same object in the player's build config.
-        CarQuantitativeItem TotalItem =  ConfigManager.CurCarQuantitativeConfig[1];
+        CarQuantitativeItem line =  ConfigManager.CurCarQuantitativeConfig[1];
 
-        TotalItem.lv = 0;
+        line.lv = 0;
 
-        BufItem Item = new BufItem(1, 1, ConfigManager.CurCarQuantitativeConfig[1].cd,0, 1,1);
+        BufItem timer = new BufItem(1, 1, ConfigManager.CurCarQuantitativeConfig[1].cd,0, 1,1);
         
         // Dictionary.Add throws if id or BufId is already present, so this unlock must happen only
         // once per fresh profile.
-        ConfigManager.CurPlayerConfig.buildConfig.Add(TotalItem.id, TotalItem);
-        ConfigManager.CurPlayerConfig.bufConfig.Add(Item.BufId, Item);
+        ConfigManager.CurPlayerConfig.buildConfig.Add(line.id, line);
+        ConfigManager.CurPlayerConfig.bufConfig.Add(timer.BufId, timer);
         // The player is given car 1 as the starter car before the start screen refreshes.
         ConfigManager.CurPlayerConfig.CarIndex = 1;
         Lb_Text.text = ConfigManager.ClientLanguageConfig[2].key;

@@ -11,7 +11,7 @@ public class UiLoading : ItemBase
     public static string UiName = "UI/UiLoading";
     private static UiLoading self;
     private Sprite[] img = new Sprite[4];
-    private System.Action A;
+    private System.Action Callback;
     private Image AniImg;
     private Coroutine AniCor;
 
@@ -43,8 +43,8 @@ public class UiLoading : ItemBase
     {
         Show();
         // Each call replaces any pending callback, so only the latest action runs on Hide.
-        A = null;
-        A = action;
+        Callback = null;
+        Callback = action;
         // Each call stops the previous animation coroutine on GameManager before starting one. A
         // coroutine otherwise stops once Father is inactive when its inner loops complete, which
         // takes up to 3 s (5 × 4 × 0.15 s).
@@ -79,12 +79,12 @@ public class UiLoading : ItemBase
     public override void Hide()
     {
         // The callback is cleared after running, so a second Hide does not run it again.
-        if (A != null)
+        if (Callback != null)
         {
-            A();
+            Callback();
         }
 
-        A = null;
+        Callback = null;
         base.Hide();
     }
 }

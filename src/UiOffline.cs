@@ -119,38 +119,38 @@ public class UiOffline : ItemBase
         AniRoot.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
         {
             var times = 0;
-            Dictionary<int, UseCar> tmp = new Dictionary<int, UseCar>();
-            foreach (var v in ConfigManager.CurPlayerConfig.CarList)
+            Dictionary<int, UseCar> cars = new Dictionary<int, UseCar>();
+            foreach (var item in ConfigManager.CurPlayerConfig.CarList)
             {
-                tmp.Add(v.Key, v.Value);
+                cars.Add(item.Key, item.Value);
             }
 
             // Car ids 23 through 26 are not counted when deciding if the player owns more than one
             // car for an event.
-            if (tmp.ContainsKey(23))
+            if (cars.ContainsKey(23))
             {
-                tmp.Remove(23);
+                cars.Remove(23);
             }
 
-            if (tmp.ContainsKey(24))
+            if (cars.ContainsKey(24))
             {
-                tmp.Remove(24);
+                cars.Remove(24);
             }
 
 
-            if (tmp.ContainsKey(25))
+            if (cars.ContainsKey(25))
             {
-                tmp.Remove(25);
+                cars.Remove(25);
             }
 
-            if (tmp.ContainsKey(26))
+            if (cars.ContainsKey(26))
             {
-                tmp.Remove(26);
+                cars.Remove(26);
             }
 
             // An event is possible only with at least two counted cars and fewer than two events
             // shown so far. It fires 9 times in 10, because only a roll of 0 out of 0–9 skips it.
-            if (tmp.Count > 1 && PlayerPrefs.GetInt("ramcarnub") < 2)
+            if (cars.Count > 1 && PlayerPrefs.GetInt("ramcarnub") < 2)
             {
                 times = Random.Range(0, 10);
             }

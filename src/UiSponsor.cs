@@ -38,11 +38,11 @@ public class UiSponsor : ItemBase
         // above ten, UiList[index] will go out of range.
         for (int i = 0; i < 9; i++)
         {
-            GameObject tmp = GameObject.Instantiate(ItemObj);
+            GameObject clone = GameObject.Instantiate(ItemObj);
             // Clones are parented next to the template so they lay out inside the same scroll
             // content.
-            tmp.transform.SetParent(UiList[0].transform.parent);
-            UiList.Add(new UiItem(tmp.transform));
+            clone.transform.SetParent(UiList[0].transform.parent);
+            UiList.Add(new UiItem(clone.transform));
         }
     }
     /// <summary>
@@ -82,7 +82,7 @@ public class UiSponsor : ItemBase
         }
         SdkManager.Self.DotCallAndroid(3, 1, 1, 4);
         int index = 0;
-        foreach (var kcv in ConfigManager.ClientSponsorConfig)
+        foreach (var sponsor in ConfigManager.ClientSponsorConfig)
         {
             if (index >= 10)
             {
@@ -90,9 +90,9 @@ public class UiSponsor : ItemBase
             }
             // A "Sponsor"+id key exists only after that sponsor was bought, so bought entries are
             // skipped and the remaining ones move up to fill the slots.
-            if (!PlayerPrefs.HasKey("Sponsor" + kcv.Value.id))
+            if (!PlayerPrefs.HasKey("Sponsor" + sponsor.Value.id))
             {
-                UiList[index].SetShow(kcv.Value);
+                UiList[index].SetShow(sponsor.Value);
                 index++;
             }
         }
@@ -130,15 +130,15 @@ public class UiSponsor : ItemBase
         }
 
         int index = 0;
-        foreach (var kcv in ConfigManager.ClientSponsorConfig)
+        foreach (var sponsor in ConfigManager.ClientSponsorConfig)
         {
             if (index >= 10)
             {
                 break;
             }
-            if (!PlayerPrefs.HasKey("Sponsor" + kcv.Value.id))
+            if (!PlayerPrefs.HasKey("Sponsor" + sponsor.Value.id))
             {
-                UiList[index].SetShow(kcv.Value);
+                UiList[index].SetShow(sponsor.Value);
                 index++;
             }
         }

@@ -50,13 +50,13 @@ public class UiTip : ItemBase
     {
         InitTrans(transform);
         list = new List<TipItem>();
-        tmp = new TipItem(transform.Find("Item"));
-        tmp.Hide();
-        list.Add(tmp);
+        template = new TipItem(transform.Find("Item"));
+        template.Hide();
+        list.Add(template);
         Hide();
     }
 
-    TipItem tmp;
+    TipItem template;
     List<TipItem> list = new List<TipItem>();   
     public static UiTip Self
     {
@@ -96,13 +96,13 @@ public class UiTip : ItemBase
 
         if (!isplay)
         {
-            GameObject obj = GameObject.Instantiate(tmp.Father.gameObject);
+            GameObject obj = GameObject.Instantiate(template.Father.gameObject);
             obj.transform.SetParent(list[0].transform.parent);
-            TipItem _tip = new TipItem(obj.transform);
-            list.Add(_tip);
+            TipItem tip = new TipItem(obj.transform);
+            list.Add(tip);
             // Clones are named by their list index.
-            _tip.Father.name = (list.Count - 1).ToString();
-            _tip.SetShow(text);
+            tip.Father.name = (list.Count - 1).ToString();
+            tip.SetShow(text);
         }
         // Moving to last sibling draws the tips above any panel opened after this one.
         transform.SetAsLastSibling();

@@ -61,7 +61,7 @@ public class UiTurnTable : ItemBase
     /// 设置显示
     /// </summary>
     public void SetShow(Action action = null) {
-        ac = action;
+        callback = action;
         isplaying = false;
         for (int i = 0; i < nubpar.Length; i++)
         {
@@ -113,7 +113,7 @@ public class UiTurnTable : ItemBase
 
 
     bool isplaying;
-    Action ac;
+    Action callback;
     /// <summary>
     /// 播放转盘
     /// </summary>
@@ -189,12 +189,12 @@ public class UiTurnTable : ItemBase
             tmp.Add(7);
             tmp.Add(7);
         }
-        int _endindex = tmp[UnityEngine.Random.Range(0,tmp.Count)];
+        int endindex = tmp[UnityEngine.Random.Range(0,tmp.Count)];
 
         // Only the very first spin ever is free. Every later spin needs a completed video ad.
         if (!PlayerPrefs.HasKey("PlayCount"))
         {
-            BaseManage<ToolManager>.Self.StartCoroutine(PlayTurnTable(_endindex));
+            BaseManage<ToolManager>.Self.StartCoroutine(PlayTurnTable(endindex));
         }
         else
         {
@@ -202,7 +202,7 @@ public class UiTurnTable : ItemBase
             {
                 if (state)
                 {
-                    BaseManage<ToolManager>.Self.StartCoroutine(PlayTurnTable(_endindex));
+                    BaseManage<ToolManager>.Self.StartCoroutine(PlayTurnTable(endindex));
                 }
                 else
                 {
@@ -303,9 +303,9 @@ public class UiTurnTable : ItemBase
         SdkManager.Self.RemoveBannerAd();
         // The callback runs once, at the start of closing, then is cleared so a later Hide does
         // not run it again.
-        if (ac != null) {
-            ac();
-            ac = null;
+        if (callback != null) {
+            callback();
+            callback = null;
         }
         // Deactivation waits for the 0.5 s shrink to finish.
         AniRoot.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InCubic).OnComplete(() => {           

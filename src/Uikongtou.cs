@@ -96,15 +96,15 @@ public class UiKongtou : ItemBase
     {
         var s = string.Empty;
         // Both values are truncated before subtracting, so fractional seconds never appear.
-        var useTime = (int) NeedTime - (int) UseTime;
+        var remaining = (int) NeedTime - (int) UseTime;
 
-        var t = useTime / 3600;
+        var t = remaining / 3600;
         if (t > 0)
         {
             s += t + ":";
         }
 
-        t = useTime % 3600 / 60;
+        t = remaining % 3600 / 60;
         if (t > 0)
         {
             // Pads single-digit minutes to two digits; zero minutes take the "00:" branch instead.
@@ -120,7 +120,7 @@ public class UiKongtou : ItemBase
             s += "00:";
         }
 
-        t = useTime % 60;
+        t = remaining % 60;
         if (t.ToString().Length < 2)
         {
             s += "0";
