@@ -81,7 +81,7 @@ public class PlayerConfig:VoBase{
 				}
 			}
 		}
-		if(jsonNode.ContainsKey("bufConfig") && !jsonNode["bufConfig"].IsNull() && !jsonNode["bufConfig"].IsNull()){
+		if(jsonNode.ContainsKey("bufConfig") && !jsonNode["bufConfig"].IsNull()){
 			BufConfig _bufConfig = new BufConfig();
 			_bufConfig.Unserialized(jsonNode["bufConfig"] as JsonNode_Object);
 			bufConfig = _bufConfig;

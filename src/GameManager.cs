@@ -95,7 +95,7 @@ public class GameManager : MonoBehaviour
 		}
 
 		//离线时长
-		int offset = (int)ConfigManager.GetTimeStamp(true) - (int.Parse(ConfigManager.CurPlayerConfig.LeaveTime));
+		int offset = (int)ConfigManager.GetTimeStamp(true) - int.Parse(ConfigManager.CurPlayerConfig.LeaveTime);
 
 		//登录处理
 		if (!PlayerPrefs.HasKey("SignDay"))
@@ -217,25 +217,18 @@ public class GameManager : MonoBehaviour
 		SavePlayerConfig();
 	}
 
-	public void OnApplicationPause(bool focus)
+	public void OnApplicationPause(bool pause)
 	{
 		// True means the app is going to the background.
-		if (focus)
+		if (pause)
 		{
 			SavePlayerConfig();
-		}
-		else
-		{
 		}
 	}
 
 	public void OnApplicationFocus(bool focus)
 	{
-		if (focus)
-		{
-
-		}
-		else
+		if (!focus)
 		{
 			// Losing focus also saves progress.
 			SavePlayerConfig();

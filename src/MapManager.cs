@@ -334,9 +334,8 @@ public class MapManager : MonoBehaviour
         }
 
         MapItemConfig map = null;
-        Dictionary<int, MapItemConfig> maps = new Dictionary<int, MapItemConfig>();
-        maps = ConfigManager.InitMainMapConfig(CaseIndex);
-        if (maps.ContainsKey(resid) == true)
+        Dictionary<int, MapItemConfig> maps = ConfigManager.InitMainMapConfig(CaseIndex);
+        if (maps.ContainsKey(resid))
         {
             map = maps[resid];
         }

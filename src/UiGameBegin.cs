@@ -38,7 +38,7 @@ public class UiGameBegin : ItemBase
     public UiGameBegin(Transform ts)
     {
         InitTrans(ts);
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < redimg.Length; i++)
         {
             redimg[i] = ts.Find("Red" + i).GetComponent<Image>();
             redimg[i].gameObject.SetActive(false);
@@ -155,10 +155,6 @@ public class UiGameBegin : ItemBase
             // Hours are shown only when nonzero and are not zero-padded. Below one hour the text
             // starts at minutes, e.g. 0 hours 5 seconds shows as 00:05.
             result += h + ":";
-        }
-        else
-        {
-
         }
         // Minutes and seconds are padded to two digits. A zero minute count is written as "00:" by
         // the else branch.
@@ -752,8 +748,7 @@ public class UiGameBegin : ItemBase
         {
             SoundHelper.Self.PlaySound("countdown", 2, 1f);
             SoundHelper.Self.PlaySound("levelup", 2, 1f);
-            BigInt price=null;
-            price = new BigInt(CurCarQuantitativeItem.price);
+            BigInt price = new BigInt(CurCarQuantitativeItem.price);
             // Charges the sponsor-discounted price that SetUpGrade displays; the next price grows
             // from the base price.
             int cutprice = 100;
@@ -775,7 +770,7 @@ public class UiGameBegin : ItemBase
                 BigInt earnup = new BigInt(ConfigManager.CurPlayerConfig.buildConfig[CurCarQuantitativeItem.id].earn_up);
                 // Only line 1 compounds earn on upgrade: earn times earn_up percent. The other
                 // lines scale through lv in CurEarn.
-                ConfigManager.CurPlayerConfig.buildConfig[CurCarQuantitativeItem.id].earn = ((earn * earnup / 100)).SetToString();
+                ConfigManager.CurPlayerConfig.buildConfig[CurCarQuantitativeItem.id].earn = (earn * earnup / 100).SetToString();
                 Debug.Log(earn.SetToString());
                 Debug.Log(earnup.SetToString());
                 Debug.Log(ConfigManager.CurPlayerConfig.buildConfig[CurCarQuantitativeItem.id].earn);
@@ -1098,20 +1093,16 @@ public class UiGameBegin : ItemBase
             BigInt result = null;
 
             BigInt earn = new BigInt(CurCarQuantitativeItem.earn);
-            BigInt A=new BigInt(0);
             if (CurCarQuantitativeItem.id == 1)
             {
                 // Line 1 stores its scaled earn directly, because ClickUpGrade rewrites it on each
                 // level. The other lines grow linearly with lv instead: earn 10, lv 3, multiple 2,
                 // factor 1 gives (10+30)*2 = 80.
-                A = earn * CurCarQuantitativeItem.multiple * sonlevel;
-
-                result = (A);
+                result = earn * CurCarQuantitativeItem.multiple * sonlevel;
             }
             else
             {
-                A = (earn + earn * CurCarQuantitativeItem.lv) * CurCarQuantitativeItem.multiple * sonlevel;
-                result = ( A);
+                result = (earn + earn * CurCarQuantitativeItem.lv) * CurCarQuantitativeItem.multiple * sonlevel;
             }
             
             return result;

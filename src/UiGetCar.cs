@@ -80,7 +80,6 @@ public class UiGetCar : ItemBase
             return;
         }
 
-        int curcar = CarIndex;
         // The won car becomes the current car. Player properties are rebuilt only when the
         // selection actually changes.
         if (ConfigManager.CurPlayerConfig.CarIndex != CarIndex)

@@ -43,7 +43,6 @@ public class UiLoading : ItemBase
     {
         Show();
         // Each call replaces any pending callback, so only the latest action runs on Hide.
-        Callback = null;
         Callback = action;
         // Each call stops the previous animation coroutine on GameManager before starting one. A
         // coroutine otherwise stops once Father is inactive when its inner loops complete, which

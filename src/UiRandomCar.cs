@@ -105,8 +105,7 @@ public class UiRandomCar : ItemBase
         }
 
         Lb_Main.text = config.str;
-        Sprite tsp = Resources.Load<Sprite>("Car2dTex/" + ConfigManager.ClientCarConfig[config.carid].pic);
-        CarImg.sprite = tsp;
+        CarImg.sprite = Resources.Load<Sprite>("Car2dTex/" + ConfigManager.ClientCarConfig[config.carid].pic);
         // Only the price-down event shows the ad button, which can cancel the event. That button
         // is also hidden when ads are off, which leaves only the close button.
         if (config.type == 2)
@@ -167,7 +166,7 @@ public class UiRandomCar : ItemBase
         {
             var nub = ConfigManager.GetCurCarOfflineReward(curconfig.carid, 3600);
             ConfigManager.UpdateCoin(nub);
-            UiCoinAni.Self.ShowCoinAni(Bt_Ok.transform.position, UiGameBegin.Self.coinroot.position, (nub).GetUnitText());
+            UiCoinAni.Self.ShowCoinAni(Bt_Ok.transform.position, UiGameBegin.Self.coinroot.position, nub.GetUnitText());
         }
 
         Hide();
