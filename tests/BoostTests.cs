@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J8 airdrop, J9 double income, J10 lucky wheel, J11 sponsors, J12 random car events.
+/// Airdrop, double income, lucky wheel, sponsors, random car events.
 /// </summary>
 public class BoostTests
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J6 production lines, the AutoIE income clock, J7 new buttons.
+/// Production lines, the AutoIE income clock, new buttons.
 /// </summary>
 public class FactoryTests
 {

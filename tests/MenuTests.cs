@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J16 sound switch, J17 badges, J18 tips.
+/// Sound switch, badges, tips.
 /// </summary>
 public class MenuTests
 {

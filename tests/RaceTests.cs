@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J13 change car, J14 race, J15 race results.
+/// Change car, race, race results.
 /// </summary>
 public class RaceTests
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J1 splash, J2 start and save, J3 daily sign-in, J4 offline earnings.
+/// Splash, start and save, daily sign-in, offline earnings.
 /// </summary>
 public class StartTests
 {

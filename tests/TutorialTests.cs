@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J5 tutorial.
+/// Tutorial.
 /// </summary>
 public class TutorialTests
 {
