@@ -23,7 +23,7 @@ jsonNode_Object.Add("name", new JsonNode_ValueString (name));
 	public override void Unserialized (IJsonNode json) {
 		JsonNode_Object jsonNode_Object = json as JsonNode_Object;
 			if (jsonNode_Object.ContainsKey("name")&&!jsonNode_Object["name"].IsNull()) {
-name = (string)((JsonNode_ValueString)jsonNode_Object["name"]);
+name = (JsonNode_ValueString)jsonNode_Object["name"];
 			}
 	}
 }

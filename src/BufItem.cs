@@ -81,23 +81,23 @@ jsonNode_Object.Add("Multiple", new JsonNode_ValueNumber (Multiple));
 	public override void Unserialized (IJsonNode json) {
 		JsonNode_Object jsonNode_Object = json as JsonNode_Object;
 			if (jsonNode_Object.ContainsKey("BufId")&&!jsonNode_Object["BufId"].IsNull()) {
-BufId = (int)((JsonNode_ValueNumber)jsonNode_Object["BufId"]);
+BufId = (JsonNode_ValueNumber)jsonNode_Object["BufId"];
 			}
 if (jsonNode_Object.ContainsKey("BuildId")&&!jsonNode_Object["BuildId"].IsNull()) {
-BuildId = (int)((JsonNode_ValueNumber)jsonNode_Object["BuildId"]);
+BuildId = (JsonNode_ValueNumber)jsonNode_Object["BuildId"];
 			}
 if (jsonNode_Object.ContainsKey("NeedTime")&&!jsonNode_Object["NeedTime"].IsNull()) {
 // The number is read back as float, matching the float written by Serialized.
-NeedTime = (float)((JsonNode_ValueNumber)jsonNode_Object["NeedTime"]);
+NeedTime = (JsonNode_ValueNumber)jsonNode_Object["NeedTime"];
 			}
 if (jsonNode_Object.ContainsKey("UseTime")&&!jsonNode_Object["UseTime"].IsNull()) {
-UseTime = (float)((JsonNode_ValueNumber)jsonNode_Object["UseTime"]);
+UseTime = (JsonNode_ValueNumber)jsonNode_Object["UseTime"];
 			}
 if (jsonNode_Object.ContainsKey("Type")&&!jsonNode_Object["Type"].IsNull()) {
-Type = (int)((JsonNode_ValueNumber)jsonNode_Object["Type"]);
+Type = (JsonNode_ValueNumber)jsonNode_Object["Type"];
 			}
 if (jsonNode_Object.ContainsKey("Multiple")&&!jsonNode_Object["Multiple"].IsNull()) {
-Multiple = (int)((JsonNode_ValueNumber)jsonNode_Object["Multiple"]);
+Multiple = (JsonNode_ValueNumber)jsonNode_Object["Multiple"];
 			}
 	}
 }

@@ -44,25 +44,25 @@ public class BuildConfigItem:VoBase
 	public override void Unserialized (IJsonNode json) {
 		JsonNode_Object jsonNode_Object = json as JsonNode_Object;
 		if (jsonNode_Object.ContainsKey("ResIndex")&&!jsonNode_Object["ResIndex"].IsNull()) {
-			ResIndex = (int)((JsonNode_ValueNumber)jsonNode_Object["ResIndex"]);
+			ResIndex = (JsonNode_ValueNumber)jsonNode_Object["ResIndex"];
 		}
 		if (jsonNode_Object.ContainsKey("PosX")&&!jsonNode_Object["PosX"].IsNull()) {
-			PosX = (float)((JsonNode_ValueNumber)jsonNode_Object["PosX"]);
+			PosX = (JsonNode_ValueNumber)jsonNode_Object["PosX"];
 		}
 		if (jsonNode_Object.ContainsKey("PosY")&&!jsonNode_Object["PosY"].IsNull()) {
-			PosY = (float)((JsonNode_ValueNumber)jsonNode_Object["PosY"]);
+			PosY = (JsonNode_ValueNumber)jsonNode_Object["PosY"];
 		}
 		if (jsonNode_Object.ContainsKey("PosZ")&&!jsonNode_Object["PosZ"].IsNull()) {
-			PosZ = (float)((JsonNode_ValueNumber)jsonNode_Object["PosZ"]);
+			PosZ = (JsonNode_ValueNumber)jsonNode_Object["PosZ"];
 		}
 		if (jsonNode_Object.ContainsKey("AngleX")&&!jsonNode_Object["AngleX"].IsNull()) {
-			AngleX = (float)((JsonNode_ValueNumber)jsonNode_Object["AngleX"]);
+			AngleX = (JsonNode_ValueNumber)jsonNode_Object["AngleX"];
 		}
 		if (jsonNode_Object.ContainsKey("AngleY")&&!jsonNode_Object["AngleY"].IsNull()) {
-			AngleY = (float)((JsonNode_ValueNumber)jsonNode_Object["AngleY"]);
+			AngleY = (JsonNode_ValueNumber)jsonNode_Object["AngleY"];
 		}
 		if (jsonNode_Object.ContainsKey("AngleZ")&&!jsonNode_Object["AngleZ"].IsNull()) {
-			AngleZ = (float)((JsonNode_ValueNumber)jsonNode_Object["AngleZ"]);
+			AngleZ = (JsonNode_ValueNumber)jsonNode_Object["AngleZ"];
 		}
 	}
 }

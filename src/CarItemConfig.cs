@@ -80,37 +80,37 @@ public class CarItemConfig:VoBase
 	public override void Unserialized (IJsonNode json) {
 		JsonNode_Object jsonNode_Object = json as JsonNode_Object;
 		if (jsonNode_Object.ContainsKey("id")&&!jsonNode_Object["id"].IsNull()) {
-			id = (int)((JsonNode_ValueNumber)jsonNode_Object["id"]);
+			id = (JsonNode_ValueNumber)jsonNode_Object["id"];
 		}
 		if (jsonNode_Object.ContainsKey("carid")&&!jsonNode_Object["carid"].IsNull()) {
-			carid = (int)((JsonNode_ValueNumber)jsonNode_Object["carid"]);
+			carid = (JsonNode_ValueNumber)jsonNode_Object["carid"];
 		}
 		if (jsonNode_Object.ContainsKey("name")&&!jsonNode_Object["name"].IsNull()) {
-			name = (string)((JsonNode_ValueString)jsonNode_Object["name"]);
+			name = (JsonNode_ValueString)jsonNode_Object["name"];
 		}
 		if (jsonNode_Object.ContainsKey("pic")&&!jsonNode_Object["pic"].IsNull()) {
-			pic = (string)((JsonNode_ValueString)jsonNode_Object["pic"]);
+			pic = (JsonNode_ValueString)jsonNode_Object["pic"];
 		}
 		if (jsonNode_Object.ContainsKey("speed")&&!jsonNode_Object["speed"].IsNull()) {
-			speed = (int)((JsonNode_ValueNumber)jsonNode_Object["speed"]);
+			speed = (JsonNode_ValueNumber)jsonNode_Object["speed"];
 		}
 		if (jsonNode_Object.ContainsKey("wdspeed")&&!jsonNode_Object["wdspeed"].IsNull()) {
-			wdspeed = (int)((JsonNode_ValueNumber)jsonNode_Object["wdspeed"]);
+			wdspeed = (JsonNode_ValueNumber)jsonNode_Object["wdspeed"];
 		}
 		if (jsonNode_Object.ContainsKey("huizheng")&&!jsonNode_Object["huizheng"].IsNull()) {
-			huizheng = (int)((JsonNode_ValueNumber)jsonNode_Object["huizheng"]);
+			huizheng = (JsonNode_ValueNumber)jsonNode_Object["huizheng"];
 		}
 		if (jsonNode_Object.ContainsKey("wdspeedup")&&!jsonNode_Object["wdspeedup"].IsNull()) {
-			wdspeedup = (int)((JsonNode_ValueNumber)jsonNode_Object["wdspeedup"]);
+			wdspeedup = (JsonNode_ValueNumber)jsonNode_Object["wdspeedup"];
 		}
 		if (jsonNode_Object.ContainsKey("pianyi")&&!jsonNode_Object["pianyi"].IsNull()) {
-			pianyi = (int)((JsonNode_ValueNumber)jsonNode_Object["pianyi"]);
+			pianyi = (JsonNode_ValueNumber)jsonNode_Object["pianyi"];
 		}
 		if (jsonNode_Object.ContainsKey("upper")&&!jsonNode_Object["upper"].IsNull()) {
-			upper = (int)((JsonNode_ValueNumber)jsonNode_Object["upper"]);
+			upper = (JsonNode_ValueNumber)jsonNode_Object["upper"];
 		}
 		if (jsonNode_Object.ContainsKey("pianyisx")&&!jsonNode_Object["pianyisx"].IsNull()) {
-			pianyisx = (int)((JsonNode_ValueNumber)jsonNode_Object["pianyisx"]);
+			pianyisx = (JsonNode_ValueNumber)jsonNode_Object["pianyisx"];
 		}
 	}
 }

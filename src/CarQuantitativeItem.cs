@@ -106,55 +106,55 @@ jsonNode_Object.Add("unlocklv", new JsonNode_ValueNumber (unlocklv));
 			if (jsonNode_Object.ContainsKey("id")&&!jsonNode_Object["id"].IsNull()) {
 // The cast assumes a number node; a string under a numeric key fails the cast instead of being
 // skipped.
-id = (int)((JsonNode_ValueNumber)jsonNode_Object["id"]);
+id = (JsonNode_ValueNumber)jsonNode_Object["id"];
 			}
 if (jsonNode_Object.ContainsKey("multiple")&&!jsonNode_Object["multiple"].IsNull()) {
-multiple = (int)((JsonNode_ValueNumber)jsonNode_Object["multiple"]);
+multiple = (JsonNode_ValueNumber)jsonNode_Object["multiple"];
 			}
 if (jsonNode_Object.ContainsKey("reducecost")&&!jsonNode_Object["reducecost"].IsNull()) {
-reducecost = (int)((JsonNode_ValueNumber)jsonNode_Object["reducecost"]);
+reducecost = (JsonNode_ValueNumber)jsonNode_Object["reducecost"];
 			}
 if (jsonNode_Object.ContainsKey("unlockcar")&&!jsonNode_Object["unlockcar"].IsNull()) {
-unlockcar = (int)((JsonNode_ValueNumber)jsonNode_Object["unlockcar"]);
+unlockcar = (JsonNode_ValueNumber)jsonNode_Object["unlockcar"];
 			}
 if (jsonNode_Object.ContainsKey("lv")&&!jsonNode_Object["lv"].IsNull()) {
-lv = (int)((JsonNode_ValueNumber)jsonNode_Object["lv"]);
+lv = (JsonNode_ValueNumber)jsonNode_Object["lv"];
 			}
 if (jsonNode_Object.ContainsKey("pic0")&&!jsonNode_Object["pic0"].IsNull()) {
-pic0 = (string)((JsonNode_ValueString)jsonNode_Object["pic0"]);
+pic0 = (JsonNode_ValueString)jsonNode_Object["pic0"];
 			}
 if (jsonNode_Object.ContainsKey("pic2")&&!jsonNode_Object["pic2"].IsNull()) {
-pic2 = (int)((JsonNode_ValueNumber)jsonNode_Object["pic2"]);
+pic2 = (JsonNode_ValueNumber)jsonNode_Object["pic2"];
 			}
 if (jsonNode_Object.ContainsKey("pic1")&&!jsonNode_Object["pic1"].IsNull()) {
-pic1 = (string)((JsonNode_ValueString)jsonNode_Object["pic1"]);
+pic1 = (JsonNode_ValueString)jsonNode_Object["pic1"];
 			}
 if (jsonNode_Object.ContainsKey("name")&&!jsonNode_Object["name"].IsNull()) {
-name = (string)((JsonNode_ValueString)jsonNode_Object["name"]);
+name = (JsonNode_ValueString)jsonNode_Object["name"];
 			}
 if (jsonNode_Object.ContainsKey("unlock")&&!jsonNode_Object["unlock"].IsNull()) {
-unlock = (string)((JsonNode_ValueString)jsonNode_Object["unlock"]);
+unlock = (JsonNode_ValueString)jsonNode_Object["unlock"];
 			}
 if (jsonNode_Object.ContainsKey("earn_up")&&!jsonNode_Object["earn_up"].IsNull()) {
-earn_up = (string)((JsonNode_ValueString)jsonNode_Object["earn_up"]);
+earn_up = (JsonNode_ValueString)jsonNode_Object["earn_up"];
 			}
 if (jsonNode_Object.ContainsKey("price")&&!jsonNode_Object["price"].IsNull()) {
-price = (string)((JsonNode_ValueString)jsonNode_Object["price"]);
+price = (JsonNode_ValueString)jsonNode_Object["price"];
 			}
 if (jsonNode_Object.ContainsKey("price_up")&&!jsonNode_Object["price_up"].IsNull()) {
-price_up = (int)((JsonNode_ValueNumber)jsonNode_Object["price_up"]);
+price_up = (JsonNode_ValueNumber)jsonNode_Object["price_up"];
 			}
 if (jsonNode_Object.ContainsKey("earn")&&!jsonNode_Object["earn"].IsNull()) {
-earn = (string)((JsonNode_ValueString)jsonNode_Object["earn"]);
+earn = (JsonNode_ValueString)jsonNode_Object["earn"];
 			}
 if (jsonNode_Object.ContainsKey("cd")&&!jsonNode_Object["cd"].IsNull()) {
-cd = (int)((JsonNode_ValueNumber)jsonNode_Object["cd"]);
+cd = (JsonNode_ValueNumber)jsonNode_Object["cd"];
 			}
 if (jsonNode_Object.ContainsKey("cd_down")&&!jsonNode_Object["cd_down"].IsNull()) {
-cd_down = (int)((JsonNode_ValueNumber)jsonNode_Object["cd_down"]);
+cd_down = (JsonNode_ValueNumber)jsonNode_Object["cd_down"];
 			}
 if (jsonNode_Object.ContainsKey("unlocklv")&&!jsonNode_Object["unlocklv"].IsNull()) {
-unlocklv = (int)((JsonNode_ValueNumber)jsonNode_Object["unlocklv"]);
+unlocklv = (JsonNode_ValueNumber)jsonNode_Object["unlocklv"];
 			}
 	}
 }

@@ -362,17 +362,17 @@ public class ConfigManager
             // defaults on a new item.
             if (node.ContainsKey("id") && !node["id"].IsNull())
             {
-                id = (int)(node["id"] as JsonNode_ValueNumber);
+                id = node["id"] as JsonNode_ValueNumber;
             }
 
             if (node.ContainsKey("key") && !node["key"].IsNull())
             {
-                key = (string)(node["key"] as JsonNode_ValueString);
+                key = node["key"] as JsonNode_ValueString;
             }
 
             if (node.ContainsKey("str") && !node["str"].IsNull())
             {
-                str = (string)(node["str"] as JsonNode_ValueString);
+                str = node["str"] as JsonNode_ValueString;
             }
 
             }
@@ -459,12 +459,12 @@ public class ConfigManager
 
             if (node.ContainsKey("id") && !node["id"].IsNull())
             {
-                id = (int)(node["id"] as JsonNode_ValueNumber);
+                id = node["id"] as JsonNode_ValueNumber;
             }
 
             if (node.ContainsKey("str") && !node["str"].IsNull())
             {
-                str = (string)(node["str"] as JsonNode_ValueString);
+                str = node["str"] as JsonNode_ValueString;
             }
         }
 
@@ -493,7 +493,7 @@ public class ConfigManager
             JsonNode_Object obj = json as JsonNode_Object;
             if (obj.ContainsKey("index") && !obj["index"].IsNull())
             {
-                index = (string)(obj["index"] as JsonNode_ValueString);
+                index = obj["index"] as JsonNode_ValueString;
             }
 
             

@@ -39,13 +39,13 @@ public class MainExcTextItem:VoBase
 	public override void Unserialized (IJsonNode json) {
 		JsonNode_Object jsonNode_Object = json as JsonNode_Object;
 		if (jsonNode_Object.ContainsKey("id")&&!jsonNode_Object["id"].IsNull()) {
-			id = (int)((JsonNode_ValueNumber)jsonNode_Object["id"]);
+			id = (JsonNode_ValueNumber)jsonNode_Object["id"];
 		}
 		if (jsonNode_Object.ContainsKey("bgtype")&&!jsonNode_Object["bgtype"].IsNull()) {
-			bgtype = (int)((JsonNode_ValueNumber)jsonNode_Object["bgtype"]);
+			bgtype = (JsonNode_ValueNumber)jsonNode_Object["bgtype"];
 		}
 		if (jsonNode_Object.ContainsKey("mapstr")&&!jsonNode_Object["mapstr"].IsNull()) {
-			mapstr = (string)((JsonNode_ValueString)jsonNode_Object["mapstr"]);
+			mapstr = (JsonNode_ValueString)jsonNode_Object["mapstr"];
 		}
 	}
 }

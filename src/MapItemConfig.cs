@@ -78,10 +78,10 @@ public class MapItemConfig:VoBase
 	public override void Unserialized (IJsonNode json) {
 		JsonNode_Object jsonNode_Object = json as JsonNode_Object;
 		if (jsonNode_Object.ContainsKey("index")&&!jsonNode_Object["index"].IsNull()) {
-			index = (int)((JsonNode_ValueNumber)jsonNode_Object["index"]);
+			index = (JsonNode_ValueNumber)jsonNode_Object["index"];
 		}
 		if (jsonNode_Object.ContainsKey("bgtype")&&!jsonNode_Object["bgtype"].IsNull()) {
-			bgtype = (int)((JsonNode_ValueNumber)jsonNode_Object["bgtype"]);
+			bgtype = (JsonNode_ValueNumber)jsonNode_Object["bgtype"];
 		}
 		if (jsonNode_Object.ContainsKey("list")&&!jsonNode_Object["list"].IsNull()) {
 			JsonNode_Array jsonNode_list = (JsonNode_Array)jsonNode_Object["list"];

@@ -38,13 +38,13 @@ public class MapPropertyItem:VoBase
 	public override void Unserialized (IJsonNode json) {
 		JsonNode_Object jsonNode_Object = json as JsonNode_Object;
 		if (jsonNode_Object.ContainsKey("id")&&!jsonNode_Object["id"].IsNull()) {
-			id = (int)((JsonNode_ValueNumber)jsonNode_Object["id"]);
+			id = (JsonNode_ValueNumber)jsonNode_Object["id"];
 		}
 		if (jsonNode_Object.ContainsKey("resid")&&!jsonNode_Object["resid"].IsNull()) {
-			resid = (int)((JsonNode_ValueNumber)jsonNode_Object["resid"]);
+			resid = (JsonNode_ValueNumber)jsonNode_Object["resid"];
 		}
 		if (jsonNode_Object.ContainsKey("sp_down")&&!jsonNode_Object["sp_down"].IsNull()) {
-			sp_down = (int)((JsonNode_ValueNumber)jsonNode_Object["sp_down"]);
+			sp_down = (JsonNode_ValueNumber)jsonNode_Object["sp_down"];
 		}
 	}
 }

@@ -46,20 +46,20 @@ jsonNode_Object.Add("cost", new JsonNode_ValueString (cost));
 	public override void Unserialized (IJsonNode json) {
 		JsonNode_Object jsonNode_Object = json as JsonNode_Object;
 			if (jsonNode_Object.ContainsKey("id")&&!jsonNode_Object["id"].IsNull()) {
-id = (int)((JsonNode_ValueNumber)jsonNode_Object["id"]);
+id = (JsonNode_ValueNumber)jsonNode_Object["id"];
 			}
 if (jsonNode_Object.ContainsKey("scxid")&&!jsonNode_Object["scxid"].IsNull()) {
 // Throws if the value under this key is not a number node.
-scxid = (int)((JsonNode_ValueNumber)jsonNode_Object["scxid"]);
+scxid = (JsonNode_ValueNumber)jsonNode_Object["scxid"];
 			}
 if (jsonNode_Object.ContainsKey("type")&&!jsonNode_Object["type"].IsNull()) {
-type = (int)((JsonNode_ValueNumber)jsonNode_Object["type"]);
+type = (JsonNode_ValueNumber)jsonNode_Object["type"];
 			}
 if (jsonNode_Object.ContainsKey("nub")&&!jsonNode_Object["nub"].IsNull()) {
-nub = (int)((JsonNode_ValueNumber)jsonNode_Object["nub"]);
+nub = (JsonNode_ValueNumber)jsonNode_Object["nub"];
 			}
 if (jsonNode_Object.ContainsKey("cost")&&!jsonNode_Object["cost"].IsNull()) {
-cost = (string)((JsonNode_ValueString)jsonNode_Object["cost"]);
+cost = (JsonNode_ValueString)jsonNode_Object["cost"];
 			}
 	}
 }

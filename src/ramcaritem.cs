@@ -42,16 +42,16 @@ jsonNode_Object.Add("type", new JsonNode_ValueNumber (type));
 	public override void Unserialized (IJsonNode json) {
 		JsonNode_Object jsonNode_Object = json as JsonNode_Object;
 			if (jsonNode_Object.ContainsKey("id")&&!jsonNode_Object["id"].IsNull()) {
-id = (int)((JsonNode_ValueNumber)jsonNode_Object["id"]);
+id = (JsonNode_ValueNumber)jsonNode_Object["id"];
 			}
 if (jsonNode_Object.ContainsKey("carid")&&!jsonNode_Object["carid"].IsNull()) {
-carid = (int)((JsonNode_ValueNumber)jsonNode_Object["carid"]);
+carid = (JsonNode_ValueNumber)jsonNode_Object["carid"];
 			}
 if (jsonNode_Object.ContainsKey("str")&&!jsonNode_Object["str"].IsNull()) {
-str = (string)((JsonNode_ValueString)jsonNode_Object["str"]);
+str = (JsonNode_ValueString)jsonNode_Object["str"];
 			}
 if (jsonNode_Object.ContainsKey("type")&&!jsonNode_Object["type"].IsNull()) {
-type = (int)((JsonNode_ValueNumber)jsonNode_Object["type"]);
+type = (JsonNode_ValueNumber)jsonNode_Object["type"];
 			}
 	}
 }
