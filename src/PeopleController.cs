@@ -22,8 +22,8 @@ public class PeopleController : MonoBehaviour
         get {
             if (null == self)
             {
-                GameObject Mgr = GameObject.Instantiate(Resources.Load("EditModel/Car")) as GameObject;
-                self = Mgr.GetComponent<PeopleController>();
+                GameObject car = GameObject.Instantiate(Resources.Load("EditModel/Car")) as GameObject;
+                self = car.GetComponent<PeopleController>();
             }
             return self;
         }

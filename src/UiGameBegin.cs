@@ -407,10 +407,10 @@ public class UiGameBegin : ItemBase
     IEnumerator LoadMap()
     {
         SdkManager.Self.DotCallAndroid(1, ConfigManager.CurPlayerConfig.CaseIndex, 1, 1);
-        SoundHelper.Self.StartCoroutine(MapManager.Self.AsyncLoadCase(ConfigManager.CurPlayerConfig.CaseIndex, fixtime));
+        SoundHelper.Self.StartCoroutine(MapManager.Self.AsyncLoadCase(ConfigManager.CurPlayerConfig.CaseIndex, CaseLoaded));
         yield return 1;
     }
-    public void fixtime(string name ,float timer)
+    public void CaseLoaded(string name, float seconds)
     {
 
     }

@@ -115,8 +115,8 @@ public class UiGuide:ItemBase
         PeopleController.Self.InitProperty();
         PeopleController.Self.StopGame();
         AiManager.Self.LoadAiCase();
-        // fixtime is an empty completion callback, passed only because AsyncLoadCase expects one.
-        GameManager.Self.StartCoroutine(MapManager.Self.AsyncLoadCase(ConfigManager.CurPlayerConfig.CaseIndex, fixtime));
+        // CaseLoaded is an empty completion callback, passed only because AsyncLoadCase expects one.
+        GameManager.Self.StartCoroutine(MapManager.Self.AsyncLoadCase(ConfigManager.CurPlayerConfig.CaseIndex, CaseLoaded));
         UiGameBegin.Self.Hide();
         // "Guide" = 1 records that the race has started, so later screens no longer treat the
         // player as a brand-new user.
@@ -124,7 +124,7 @@ public class UiGuide:ItemBase
         Hide();
     }
 
-    public void fixtime(string name,float timer)
+    public void CaseLoaded(string name, float seconds)
     {
     }
     public void ClickOk()

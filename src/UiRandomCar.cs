@@ -212,7 +212,7 @@ public class UiRandomCar : ItemBase
         });
     }
 
-    public void fixtime(string name, float timer)
+    public void CaseLoaded(string name, float seconds)
     {
     }
 }
